@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DontDestroyObject : MonoBehaviour {
+
+	public bool DontDestroyEnabled = true;
+
+	void Start () {
+		if( DontDestroyEnabled )
+			DontDestroyOnLoad(this);
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class HeroDamageParam : MonoBehaviour
+{
+    public float kDamage = 5.0f;
+}
