@@ -105,7 +105,7 @@ public class GameUtil : MonoBehaviour
 		hj.limits = ja;
 	}
 	
-	public static void UseHingeMotor(GameObject parts, float speed, float maxTorque, bool reverse)
+	public static void UseHingeMotor(GameObject parts, float speed, float maxTorque, bool reverse = false)
 	{
 		if(parts == null)
 		{
@@ -163,7 +163,7 @@ public class GameUtil : MonoBehaviour
 		return 0;
 	}
 	
-	public static void UseSliderMotor(GameObject parts, float speed, float maxTorque, bool reverse)
+	public static void UseSliderMotor(GameObject parts, float speed, float maxTorque, bool reverse = true)
 	{
 		if(parts == null)
 		{
