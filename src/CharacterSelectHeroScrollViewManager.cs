@@ -124,7 +124,7 @@ public class CharacterSelectHeroScrollViewManager : CharacterSelectScrollViewMan
             return;
         }
         // アンロックボタン
-        unLockButton.GetComponentInChildren<Text>().text = Purchaser.Instance.GetPriceProductID(productID[idx]);
+        unLockButton.GetComponentInChildren<Text>(true).text = Purchaser.Instance.GetPriceProductID(productID[idx]);
         Button buttonComponent = unLockButton.GetComponent<Button>();
         buttonComponent.onClick.RemoveAllListeners();
         buttonComponent.onClick.AddListener(() =>

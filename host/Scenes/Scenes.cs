@@ -35,7 +35,7 @@ namespace Host
 			Go("SEPlayer", null, typeof(SEPlayer));
 			Go("FadeManager", null, typeof(FadeManager));
 			Go("Purchaser", null, typeof(Purchaser));
-			Go("Adfurikun", null, typeof(AdfurikunUtility), typeof(AdfurikunMovieRewardUtility));
+			Go("Adfurikun", null, typeof(AdfurikunUtility), typeof(AdfurikunMovieRewardUtility), typeof(DontDestroyObject));
 			var bgm = Go("BGM", null, typeof(AudioSource));
 			var source = bgm.GetComponent<AudioSource>();
 			source.clip = new AudioClip { name = "MainBGM", length = 60f };

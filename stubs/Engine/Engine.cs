@@ -31,6 +31,7 @@ namespace UnityEngine
 		private static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		private static readonly List<Object> destroyQueue = new List<Object>();
 		private static readonly List<(Object obj, float at)> delayedDestroys = new List<(Object, float)>();
+		internal static readonly List<Action> endOfFrame = new List<Action>();
 		private static readonly List<(string name, LoadSceneMode mode)> pendingLoads = new List<(string, LoadSceneMode)>();
 		internal static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 		internal static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
@@ -47,7 +48,7 @@ namespace UnityEngine
 			foreach (var c in components) c.destroyed = true;
 			foreach (var go in objects) go.destroyed = true;
 			objects.Clear(); components.Clear(); coroutines.Clear(); destroyQueue.Clear(); delayedDestroys.Clear();
-			pendingLoads.Clear(); touching.Clear(); keysHeld.Clear(); keysDown.Clear(); keysUp.Clear(); nextDown.Clear(); nextUp.Clear();
+			pendingLoads.Clear(); endOfFrame.Clear(); touching.Clear(); keysHeld.Clear(); keysDown.Clear(); keysUp.Clear(); nextDown.Clear(); nextUp.Clear();
 			sceneBuilders.Clear(); scenes.Clear();
 			assetDepth = deferDepth = 0; fixedAccumulator = 0; frameCount = 0;
 			Resources = null;
@@ -131,6 +132,7 @@ namespace UnityEngine
 				destroyQueue.Clear();
 				foreach (var o in q) DestroyNow(o);
 			}
+			foreach (var a in endOfFrame.ToArray()) { endOfFrame.Remove(a); a(); }
 			Time.Advance();
 		}
 

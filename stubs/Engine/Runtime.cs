@@ -43,11 +43,11 @@ namespace UnityEngine
 		public static bool isShowingSplashScreen => false;
 		public static bool isEditor => false;
 		public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
+		// Written at the end of the frame, as the engine renders it.
 		public static void CaptureScreenshot(string filename)
 		{
 			var path = Path.IsPathRooted(filename) ? filename : Path.Combine(persistentDataPath, filename);
-			Directory.CreateDirectory(Path.GetDirectoryName(path));
-			File.WriteAllBytes(path, Texture2D.BlankPng());
+			Engine.endOfFrame.Add(() => { Directory.CreateDirectory(Path.GetDirectoryName(path)); File.WriteAllBytes(path, Texture2D.BlankPng()); });
 		}
 		public static void Quit() => Debug.Log("Application.Quit");
 	}

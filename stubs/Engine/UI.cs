@@ -26,10 +26,15 @@ namespace UnityEngine.Events
 		internal void Invoke(object dynamicArg)
 		{
 			if (target == null) return;
-			MethodInfo m = null;
-			for (var t = target.GetType(); t != null && m == null; t = t.BaseType)
-				foreach (var mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (mi.Name == methodName && mi.GetParameters().Length == (argumentKind == 0 && dynamicArg == null ? 0 : 1)) { m = mi; break; }
+			MethodInfo Find(int n)
+			{
+				for (var t = target.GetType(); t != null; t = t.BaseType)
+					foreach (var mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (mi.Name == methodName && mi.GetParameters().Length == n) return mi;
+				return null;
+			}
+			// a call with no argument on an event that passes one (a scene's "void" call) takes none
+			var m = Find(argumentKind == 0 && dynamicArg == null ? 0 : 1) ?? (argumentKind == 0 ? Find(0) : null);
 			if (m == null) { Debug.LogError("Missing method " + methodName + " on " + target); return; }
 			object arg = argumentKind == 1 ? objectArgument : argumentKind == 2 ? stringArgument : argumentKind == 3 ? floatArgument
 				: argumentKind == 4 ? (object)intArgument : argumentKind == 5 ? (object)boolArgument : dynamicArg;
