@@ -138,6 +138,7 @@ public class HeroFaceDownMoveController : HeroControlUnit
         if (!GetComponent<HeroController>().IsEnableJump()) {
 
             SetJumpUprightHingeLimits();
+            StartCoroutine(CheckUprightFinish(kUprightTime));
 
             float headRB2DVelocity = heroHeadRigidbody.velocity.magnitude;
             if (headRB2DVelocity < 8) {

@@ -76,7 +76,7 @@ namespace UnityEngine
 		public void Stop(bool withChildren) { playing = false; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.Stop(false); }
 		public void Clear() { }
 		public bool IsAlive() => IsAlive(true);
-		public bool IsAlive(bool withChildren) => playing;
+		public bool IsAlive(bool withChildren) => playing || (!woke && m_PlayOnAwake && gameObject.activeInHierarchy);
 
 		void IFrameUpdate.FrameUpdate()
 		{
