@@ -4,7 +4,6 @@ using UnityEngine.UI;
 /// <summary>
 /// スクロールビューのページ吸着
 /// </summary>
-[RequireComponent(typeof(ScrollRect))]
 public class ScrollSnapSelector : MonoBehaviour
 {
 	private const float kSnapSpeed = 10f;

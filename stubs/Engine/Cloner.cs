@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	internal static class Cloner
 	{
-		public static Object Instantiate(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
+		public static Object Instantiate(Object original)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			var srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -24,8 +24,6 @@ namespace UnityEngine
 				var t = clone.transform;
 				var src = srcGo.transform;
 				t.m_LocalPosition = src.m_LocalPosition; t.m_LocalRotation = src.m_LocalRotation; t.m_LocalScale = src.m_LocalScale;
-				if (parent != null) t.SetParent(parent, placed);
-				if (placed) { t.position = position; t.rotation = rotation; }
 				clone.name = srcGo.name + "(Clone)";
 			}
 			finally { Engine.EndDefer(); }
@@ -41,7 +39,6 @@ namespace UnityEngine
 			map[src] = go;
 			map[src.transform] = go.transform;
 			var st = src.transform;
-			if (st is RectTransform sr) { var dr = (RectTransform)go.transform; dr.anchoredPosition = sr.anchoredPosition; dr.sizeDelta = sr.sizeDelta; }
 			foreach (var c in src.components)
 			{
 				if (c is Transform || c.destroyed) continue;

@@ -12,16 +12,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
 	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int l) { } }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-	[AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
 
-	public enum Space { World, Self }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum HideFlags { None }
 
 	public class Object
 	{
@@ -31,8 +23,6 @@ namespace UnityEngine
 		private readonly int id = nextId++;
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
-		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() => id;
 		public override string ToString() => name + " (" + GetType().Name + ")";
 		public override bool Equals(object o) => o is Object other ? this == other : (o == null && destroyed);
 		public override int GetHashCode() => id;
@@ -42,23 +32,13 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public static implicit operator bool(Object o) => !IsNull(o);
 
-		public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, Vector3.zero, Quaternion.identity);
-		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false, Vector3.zero, Quaternion.identity);
-		public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, null, true, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, null, true, position, rotation);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Instantiate(original, parent, true, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, true, position, rotation);
+		public static Object Instantiate(Object original) => Cloner.Instantiate(original);
+		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original);
 
-		public static void Destroy(Object obj) => Destroy(obj, 0f);
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(Object obj)
 		{
-			if (IsNull(obj)) return;
-			if (t > 0f) Engine.DestroyLater(obj, Time.time + t);
-			else Engine.QueueDestroy(obj);
+			if (!IsNull(obj)) Engine.QueueDestroy(obj);
 		}
-		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object target)
 		{
 			var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -83,7 +63,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, null) { }
 		public GameObject(string name, params Type[] types)
 		{
@@ -104,7 +83,6 @@ namespace UnityEngine
 		public bool activeSelf => m_Active;
 		public bool activeInHierarchy => !destroyed && m_Active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 		public Scene scene => transform.root.gameObject.sceneIndex;
-		public bool isStatic { get; set; }
 
 		public void SetActive(bool value)
 		{
@@ -135,11 +113,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-			return null;
-		}
-		public Component GetComponent(string type)
-		{
-			foreach (var c in components) if (c.GetType().Name == type && !c.destroyed) return c;
 			return null;
 		}
 		public T[] GetComponents<T>()
@@ -183,31 +156,12 @@ namespace UnityEngine
 			if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-			foreach (var child in transform.children.ToArray()) child.gameObject.BroadcastMessage(methodName, value, options);
-		}
 
 		public static GameObject Find(string name)
 		{
 			foreach (var go in Engine.AllObjects())
 				if (go.name == name && go.activeInHierarchy) return go;
 			return null;
-		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (var go in Engine.AllObjects())
-				if (go.tag == tag && go.activeInHierarchy) return go;
-			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			var list = new List<GameObject>();
-			foreach (var go in Engine.AllObjects())
-				if (go.tag == tag && go.activeInHierarchy) list.Add(go);
-			return list.ToArray();
 		}
 	}
 
@@ -220,16 +174,12 @@ namespace UnityEngine
 		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 		public bool CompareTag(string t) => m_GameObject.CompareTag(t);
 		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-		public Component GetComponent(string type) => m_GameObject.GetComponent(type);
 		public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
 		public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
 		public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
-		public void BroadcastMessage(string methodName, object value = null) => m_GameObject.BroadcastMessage(methodName, value);
 	}
 
 	public class Behaviour : Component
@@ -253,27 +203,6 @@ namespace UnityEngine
 		internal bool engineAwoken, engineStarted, engineOnEnableCalled;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			var m = Messages.Find(GetType(), methodName);
-			var args = m.GetParameters().Length == 0 ? null : new[] { value };
-			return StartCoroutine((IEnumerator)m.Invoke(this, args));
-		}
-		public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
-		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.routine == routine);
-		public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.methodName == methodName);
-		public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
-		public void Invoke(string methodName, float time) => Engine.StartCoroutine(this, InvokeLater(methodName, time), "Invoke:" + methodName);
-		public void CancelInvoke() => Engine.StopCoroutines(this, c => c.methodName != null && c.methodName.StartsWith("Invoke:"));
-		public void CancelInvoke(string methodName) => Engine.StopCoroutines(this, c => c.methodName == "Invoke:" + methodName);
-		public bool IsInvoking(string methodName) => Engine.HasCoroutine(this, "Invoke:" + methodName);
-		private IEnumerator InvokeLater(string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Messages.Find(GetType(), methodName)?.Invoke(this, null);
-		}
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public class YieldInstruction { }
@@ -282,23 +211,14 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public class WaitForSecondsRealtime : YieldInstruction
-	{
-		internal float seconds;
-		public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
-	}
-	public class WaitForEndOfFrame : YieldInstruction { }
-	public class WaitForFixedUpdate : YieldInstruction { }
 
 	public class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal bool done;
 		internal int resumeFrame;
 		internal float resumeTime = float.MinValue;
-		internal float resumeRealtime = float.MinValue;
 		internal Coroutine waitFor;
 	}
 
@@ -364,10 +284,6 @@ namespace UnityEngine
 		public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
-		public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.children.IndexOf(this);
-		public void SetSiblingIndex(int i) { if (m_Parent == null) return; m_Parent.children.Remove(this); m_Parent.children.Insert(Math.Min(i, m_Parent.children.Count), this); }
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
 		public Transform FindChild(string name)
@@ -385,7 +301,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
 
 		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -429,9 +344,7 @@ namespace UnityEngine
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
-		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.AngleAxis(Mathf.Atan2(value.y, value.x) * Mathf.Rad2Deg - 90f, Vector3.forward); } }
-		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.AngleAxis(Mathf.Atan2(value.y, value.x) * Mathf.Rad2Deg, Vector3.forward); } }
-		public Vector3 forward => rotation * Vector3.forward;
+		public Vector3 up => rotation * Vector3.up;
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -444,19 +357,8 @@ namespace UnityEngine
 			var v = Quaternion.Inverse(m_LocalRotation) * (q - m_LocalPosition);
 			return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
-		public void Translate(Vector3 v) => Translate(v, Space.Self);
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-		public void Translate(Vector3 v, Space relativeTo) => position += relativeTo == Space.Self ? rotation * v : v;
-		public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-		public void Rotate(Vector3 eulers, Space relativeTo)
-		{
-			if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers);
-			else rotation = Quaternion.Euler(eulers) * rotation;
-		}
-		public void LookAt(Vector3 target) { }
+		public void Translate(Vector3 v) => position += rotation * v;
+		public void Rotate(Vector3 eulers) => m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers);
 	}
 }

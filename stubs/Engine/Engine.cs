@@ -30,11 +30,10 @@ namespace UnityEngine
 		private static readonly List<Component> components = new List<Component>();
 		private static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		private static readonly List<Object> destroyQueue = new List<Object>();
-		private static readonly List<(Object obj, float at)> delayedDestroys = new List<(Object, float)>();
 		internal static readonly List<Action> endOfFrame = new List<Action>();
 		private static readonly List<(string name, LoadSceneMode mode)> pendingLoads = new List<(string, LoadSceneMode)>();
 		internal static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
-		internal static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
 		private static readonly HashSet<KeyCode> nextDown = new HashSet<KeyCode>(), nextUp = new HashSet<KeyCode>();
 		private static int assetDepth, deferDepth;
 		private static float fixedAccumulator;
@@ -47,8 +46,8 @@ namespace UnityEngine
 		{
 			foreach (var c in components) c.destroyed = true;
 			foreach (var go in objects) go.destroyed = true;
-			objects.Clear(); components.Clear(); coroutines.Clear(); destroyQueue.Clear(); delayedDestroys.Clear();
-			pendingLoads.Clear(); endOfFrame.Clear(); touching.Clear(); keysHeld.Clear(); keysDown.Clear(); keysUp.Clear(); nextDown.Clear(); nextUp.Clear();
+			objects.Clear(); components.Clear(); coroutines.Clear(); destroyQueue.Clear();
+			pendingLoads.Clear(); endOfFrame.Clear(); touching.Clear(); keysDown.Clear(); keysUp.Clear(); nextDown.Clear(); nextUp.Clear();
 			sceneBuilders.Clear(); scenes.Clear();
 			assetDepth = deferDepth = 0; fixedAccumulator = 0; frameCount = 0;
 			Resources = null;
@@ -83,9 +82,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>Loads a scene at once (as the next frame would), for hosts starting up.</summary>
-		public static void Load(string name, LoadSceneMode mode = LoadSceneMode.Single)
+		public static void Load(string name)
 		{
-			pendingLoads.Add((name, mode));
+			pendingLoads.Add((name, LoadSceneMode.Single));
 			ProcessLoads();
 		}
 
@@ -95,8 +94,8 @@ namespace UnityEngine
 		{
 			frameCount++;
 			keysDown.Clear(); keysUp.Clear();
-			foreach (var k in nextDown) { keysDown.Add(k); keysHeld.Add(k); }
-			foreach (var k in nextUp) { keysUp.Add(k); keysHeld.Remove(k); }
+			foreach (var k in nextDown) keysDown.Add(k);
+			foreach (var k in nextUp) keysUp.Add(k);
 			nextDown.Clear(); nextUp.Clear();
 
 			ProcessLoads();
@@ -124,8 +123,6 @@ namespace UnityEngine
 			foreach (var b in Behaviours()) if (Runs(b)) Call(b, "LateUpdate");
 			foreach (var b in Behaviours()) if (Runs(b)) Call(b, "OnGUI");
 
-			foreach (var d in delayedDestroys.ToArray())
-				if (Time.time >= d.at) { delayedDestroys.Remove(d); QueueDestroy(d.obj); }
 			while (destroyQueue.Count > 0)
 			{
 				var q = destroyQueue.ToArray();
@@ -216,7 +213,6 @@ namespace UnityEngine
 		}
 
 		internal static void QueueDestroy(Object o) { if (!destroyQueue.Contains(o)) destroyQueue.Add(o); }
-		internal static void DestroyLater(Object o, float at) => delayedDestroys.Add((o, at));
 
 		internal static void DestroyNow(Object o)
 		{
@@ -259,21 +255,14 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name = null)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			var co = new Coroutine { owner = owner, routine = routine, methodName = name };
+			var co = new Coroutine { owner = owner, routine = routine };
 			if (owner.gameObject.isAsset || !owner.gameObject.activeInHierarchy) { co.done = true; return co; }
 			coroutines.Add(co);
 			Step(co);
 			return co;
 		}
-
-		internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
-		{
-			foreach (var co in coroutines) if (co.owner == owner && which(co)) co.done = true;
-		}
-
-		internal static bool HasCoroutine(MonoBehaviour owner, string name) => coroutines.Exists(c => c.owner == owner && !c.done && c.methodName == name);
 
 		private static void RunCoroutines()
 		{
@@ -281,7 +270,7 @@ namespace UnityEngine
 			{
 				if (co.done) continue;
 				if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { co.done = true; continue; }
-				if (co.resumeFrame > frameCount || Time.time < co.resumeTime || Time.realtimeSinceStartup < co.resumeRealtime) continue;
+				if (co.resumeFrame > frameCount || Time.time < co.resumeTime) continue;
 				if (co.waitFor != null && !co.waitFor.done) continue;
 				Step(co);
 			}
@@ -295,11 +284,10 @@ namespace UnityEngine
 			catch (Exception e) { Debug.LogException(e); more = false; }
 			if (!more) { co.done = true; return; }
 			co.resumeFrame = frameCount + 1;
-			co.resumeTime = float.MinValue; co.resumeRealtime = float.MinValue; co.waitFor = null;
+			co.resumeTime = float.MinValue; co.waitFor = null;
 			switch (co.routine.Current)
 			{
 				case WaitForSeconds w: co.resumeTime = Time.time + w.seconds - 1e-5f; break;
-				case WaitForSecondsRealtime w: co.resumeRealtime = Time.realtimeSinceStartup + w.seconds - 1e-5f; break;
 				case Coroutine c: co.waitFor = c; break;
 				case IEnumerator e: co.waitFor = StartCoroutine(co.owner, e); break;
 			}
@@ -324,7 +312,6 @@ namespace UnityEngine
 				{
 					foreach (var s in scenes.ToArray()) DestroyScene(s);
 					scenes.Clear();
-					delayedDestroys.Clear();
 				}
 				var scene = new Scene(new SceneData(name));
 				scenes.Add(scene);
@@ -333,7 +320,6 @@ namespace UnityEngine
 				try { build(); }
 				finally { buildingScene = default(Scene); }
 				foreach (var root in scene.GetRootGameObjects()) WakeHierarchy(root);
-				SceneManager.RaiseLoaded(scene, mode);
 			}
 		}
 

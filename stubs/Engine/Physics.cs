@@ -7,28 +7,19 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum ForceMode2D { Force, Impulse }
-	[Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
-	public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+	public enum RigidbodyConstraints2D { None }
 
 	public class Rigidbody2D : Component
 	{
 		[SerializeField] private Vector2 m_Velocity;
-		[SerializeField] private float m_AngularVelocity;
 		[SerializeField] private float m_Mass = 1f;
-		[SerializeField] private float m_GravityScale = 1f;
 		[SerializeField] private bool m_IsKinematic;
 		[SerializeField] private RigidbodyConstraints2D m_Constraints;
-		[SerializeField] private bool m_Simulated = true;
-		[SerializeField] private bool m_FreezeRotation;
 
 		public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-		public float angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; } }
 		public float mass { get { return m_Mass; } set { m_Mass = value; } }
-		public float gravityScale { get { return m_GravityScale; } set { m_GravityScale = value; } }
 		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
 		public RigidbodyConstraints2D constraints { get { return m_Constraints; } set { m_Constraints = value; } }
-		public bool simulated { get { return m_Simulated; } set { m_Simulated = value; } }
-		public bool freezeRotation { get { return m_FreezeRotation; } set { m_FreezeRotation = value; } }
 		public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
 		public float rotation { get { return transform.eulerAngles.z; } set { transform.rotation = Quaternion.Euler(0, 0, value); } }
 
@@ -38,11 +29,9 @@ namespace UnityEngine
 			if (m_IsKinematic) return;
 			m_Velocity += mode == ForceMode2D.Impulse ? force / m_Mass : force / m_Mass * Time.fixedDeltaTime;
 		}
-		public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force) { if (!m_IsKinematic) m_AngularVelocity += mode == ForceMode2D.Impulse ? torque / m_Mass : torque / m_Mass * Time.fixedDeltaTime; }
 		public void MovePosition(Vector2 p) => position = p;
 		public void MoveRotation(float angle) => rotation = angle;
 		public void WakeUp() { }
-		public void Sleep() { }
 	}
 
 	public class Collider2D : Behaviour
@@ -51,7 +40,7 @@ namespace UnityEngine
 		[SerializeField] private Vector2 m_Offset;
 		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 		public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
-		public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
+		public Rigidbody2D attachedRigidbody => gameObject.GetComponentInParent<Rigidbody2D>();
 		public bool IsTouching(Collider2D other) => Engine.touching.Contains((this, other)) || Engine.touching.Contains((other, this));
 	}
 
@@ -61,14 +50,9 @@ namespace UnityEngine
 		public Vector2 size { get { return m_Size; } set { m_Size = value; } }
 	}
 
-	public class CircleCollider2D : Collider2D
-	{
-		[SerializeField] private float m_Radius = 0.5f;
-		public float radius { get { return m_Radius; } set { m_Radius = value; } }
-	}
 
+	public class CircleCollider2D : Collider2D { }
 	public class PolygonCollider2D : Collider2D { }
-	public class EdgeCollider2D : Collider2D { }
 
 	[Serializable]
 	public struct JointAngleLimits2D { public float min, max; }
@@ -80,13 +64,9 @@ namespace UnityEngine
 	public class Joint2D : Behaviour
 	{
 		[SerializeField] private Rigidbody2D m_ConnectedBody;
-		[SerializeField] private bool m_EnableCollision;
 		[SerializeField] private float m_BreakForce = float.PositiveInfinity;
-		[SerializeField] private float m_BreakTorque = float.PositiveInfinity;
 		public Rigidbody2D connectedBody { get { return m_ConnectedBody; } set { m_ConnectedBody = value; } }
-		public bool enableCollision { get { return m_EnableCollision; } set { m_EnableCollision = value; } }
 		public float breakForce { get { return m_BreakForce; } set { m_BreakForce = value; } }
-		public float breakTorque { get { return m_BreakTorque; } set { m_BreakTorque = value; } }
 
 		// A joint whose break force is zero breaks at the next physics step.
 		internal virtual void Step(float dt)
@@ -120,7 +100,6 @@ namespace UnityEngine
 		public JointMotor2D motor { get { return m_Motor; } set { m_Motor = value; } }
 		public JointAngleLimits2D limits { get { return m_Limits; } set { m_Limits = value; } }
 		public float jointAngle { get { return m_JointAngle; } set { m_JointAngle = value; } }
-		public float jointSpeed => m_UseMotor ? m_Motor.motorSpeed : 0f;
 
 		internal override void Step(float dt)
 		{
@@ -158,11 +137,9 @@ namespace UnityEngine
 		[SerializeField] private float m_Distance = 1f;
 		[SerializeField] private float m_Frequency = 1f;
 		[SerializeField] private float m_DampingRatio;
-		[SerializeField] private bool m_AutoConfigureDistance = true;
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
 		public float frequency { get { return m_Frequency; } set { m_Frequency = value; } }
 		public float dampingRatio { get { return m_DampingRatio; } set { m_DampingRatio = value; } }
-		public bool autoConfigureDistance { get { return m_AutoConfigureDistance; } set { m_AutoConfigureDistance = value; } }
 	}
 
 	public class FixedJoint2D : AnchoredJoint2D { }
@@ -180,17 +157,9 @@ namespace UnityEngine
 		public JointSuspension2D suspension { get { return m_Suspension; } set { m_Suspension = value; } }
 	}
 
-	public class DistanceJoint2D : AnchoredJoint2D
-	{
-		[SerializeField] private float m_Distance = 1f;
-		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-	}
-
 	public class Effector2D : Behaviour
 	{
-		[SerializeField] private bool m_UseColliderMask;
 		[SerializeField] private int m_ColliderMask = -1;
-		public bool useColliderMask { get { return m_UseColliderMask; } set { m_UseColliderMask = value; } }
 		public int colliderMask { get { return m_ColliderMask; } set { m_ColliderMask = value; } }
 	}
 
@@ -209,30 +178,18 @@ namespace UnityEngine
 	public struct ContactPoint2D
 	{
 		public Vector2 point { get; internal set; }
-		public Vector2 normal { get; internal set; }
 	}
 
 	public class Collision2D
 	{
 		internal Collision2D(Collider2D self, Collider2D other)
 		{
-			otherCollider = self;
 			collider = other;
 			Vector2 a = self.transform.position, b = other.transform.position;
-			var n = (a - b).normalized;
-			contacts = new[] { new ContactPoint2D { point = (a + b) / 2f, normal = n } };
-			Vector2 va = self.attachedRigidbody != null ? self.attachedRigidbody.velocity : Vector2.zero;
-			Vector2 vb = other.attachedRigidbody != null ? other.attachedRigidbody.velocity : Vector2.zero;
-			relativeVelocity = vb - va;
+			contacts = new[] { new ContactPoint2D { point = (a + b) / 2f } };
 		}
 		public Collider2D collider { get; }
-		public Collider2D otherCollider { get; }
-		public Rigidbody2D rigidbody => collider.attachedRigidbody;
-		public Rigidbody2D otherRigidbody => otherCollider.attachedRigidbody;
-		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
 		public ContactPoint2D[] contacts { get; }
-		public Vector2 relativeVelocity { get; }
 	}
 
 	public struct RaycastHit2D
@@ -240,17 +197,11 @@ namespace UnityEngine
 		public Collider2D collider { get; internal set; }
 		public Vector2 point { get; internal set; }
 		public float distance { get; internal set; }
-		public Transform transform => collider?.transform;
-		public static implicit operator bool(RaycastHit2D h) => h.collider != null;
 	}
 
 	public static class Physics2D
 	{
-		public const int DefaultRaycastLayers = -5;
-		public static Vector2 gravity = new Vector2(0, -9.81f);
 
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
 
 		// The nearest BoxCollider2D box (position + offset, size × scale, unrotated) on the masked layers that the ray crosses.
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
@@ -286,13 +237,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true) { }
 	}
 
-	public struct LayerMask
-	{
-		public int value;
-		public static implicit operator int(LayerMask m) => m.value;
-		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-	}
 }

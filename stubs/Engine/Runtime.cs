@@ -11,10 +11,10 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor, WebGLPlayer }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum SystemLanguage { Arabic, ChineseSimplified, ChineseTraditional, English, French, German, Italian, Japanese, Korean, Portuguese, Russian, Spanish, Unknown }
-	public enum KeyCode { None, Backspace, Tab, Return, Escape, Space, UpArrow, DownArrow, RightArrow, LeftArrow, A, D, S, W }
+	public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android, LinuxPlayer }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+	public enum SystemLanguage { Arabic, ChineseSimplified, ChineseTraditional, English, French, German, Italian, Japanese, Korean, Portuguese, Russian, Spanish }
+	public enum KeyCode { RightArrow, LeftArrow }
 
 	public static class Time
 	{
@@ -26,10 +26,7 @@ namespace UnityEngine
 		internal static void Advance() { unscaled += Engine.FrameTime; scaledTime += Engine.FrameTime * timeScale; }
 		public static float time => Engine.inFixedUpdate ? fixedTime : scaledTime;
 		public static float deltaTime => Engine.inFixedUpdate ? fixedDeltaTime : Engine.FrameTime * timeScale;
-		public static float unscaledDeltaTime => Engine.FrameTime;
 		public static float realtimeSinceStartup => unscaled;
-		public static float unscaledTime => unscaled;
-		public static int frameCount => Engine.frameCount;
 	}
 
 	public static class Application
@@ -41,7 +38,6 @@ namespace UnityEngine
 		public static string version = "1.0.0";
 		public static int targetFrameRate = -1;
 		public static bool isShowingSplashScreen => false;
-		public static bool isEditor => false;
 		public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
 		// Written at the end of the frame, as the engine renders it.
 		public static void CaptureScreenshot(string filename)
@@ -49,7 +45,6 @@ namespace UnityEngine
 			var path = Path.IsPathRooted(filename) ? filename : Path.Combine(persistentDataPath, filename);
 			Engine.endOfFrame.Add(() => { Directory.CreateDirectory(Path.GetDirectoryName(path)); File.WriteAllBytes(path, Texture2D.BlankPng()); });
 		}
-		public static void Quit() => Debug.Log("Application.Quit");
 	}
 
 	public static class Screen
@@ -64,24 +59,18 @@ namespace UnityEngine
 	{
 		public static bool GetKeyDown(KeyCode k) => Engine.keysDown.Contains(k);
 		public static bool GetKeyUp(KeyCode k) => Engine.keysUp.Contains(k);
-		public static bool GetKey(KeyCode k) => Engine.keysHeld.Contains(k);
 	}
 
 	public static class Debug
 	{
 		public static bool isDebugBuild => false;
 		public static void Log(object m) => Console.Out.WriteLine("log: " + m);
-		public static void Log(object m, Object context) => Log(m);
 		public static void LogWarning(object m) => Console.Out.WriteLine("warning: " + m);
-		public static void LogWarning(object m, Object context) => LogWarning(m);
 		public static void LogError(object m) => Console.Out.WriteLine("error: " + m);
-		public static void LogError(object m, Object context) => LogError(m);
 		public static void LogException(Exception e) => Console.Out.WriteLine("error: " + e);
 		public static void LogFormat(string f, params object[] a) => Log(string.Format(f, a));
 		public static void LogWarningFormat(string f, params object[] a) => LogWarning(string.Format(f, a));
 		public static void LogErrorFormat(string f, params object[] a) => LogError(string.Format(f, a));
-		public static void DrawLine(Vector3 a, Vector3 b, Color c = default(Color), float d = 0) { }
-		public static void DrawRay(Vector3 a, Vector3 b, Color c = default(Color), float d = 0) { }
 	}
 
 	public static class PlayerPrefs
@@ -100,13 +89,7 @@ namespace UnityEngine
 		}
 		public static void SetString(string key, string value) => Values[key] = value;
 		public static string GetString(string key, string def = "") => Values.TryGetValue(key, out var v) ? v : def;
-		public static void SetInt(string key, int value) => Values[key] = value.ToString();
-		public static int GetInt(string key, int def = 0) => Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : def;
-		public static void SetFloat(string key, float value) => Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
-		public static float GetFloat(string key, float def = 0) => Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : def;
-		public static bool HasKey(string key) => Values.ContainsKey(key);
 		public static void DeleteKey(string key) => Values.Remove(key);
-		public static void DeleteAll() => Values.Clear();
 		public static void Save()
 		{
 			Directory.CreateDirectory(Engine.DataPath);
@@ -116,7 +99,6 @@ namespace UnityEngine
 
 	public static class JsonUtility
 	{
-		public static string ToJson(object obj) => ToJson(obj, false);
 		public static string ToJson(object obj, bool prettyPrint) =>
 			obj == null ? "" : Write(obj).ToJsonString(new JsonSerializerOptions { WriteIndented = prettyPrint });
 		public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
@@ -187,7 +169,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class ResourceRequest { }
 	public class AsyncOperation { public bool isDone => true; }
 
 	public static class Resources

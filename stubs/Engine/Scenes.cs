@@ -28,13 +28,10 @@ namespace UnityEngine.SceneManagement
 
 	public static class SceneManager
 	{
-		public static event Action<Scene, LoadSceneMode> sceneLoaded;
-		internal static void RaiseLoaded(Scene s, LoadSceneMode m) => sceneLoaded?.Invoke(s, m);
 		public static int sceneCount => Engine.scenes.Count;
 		public static Scene GetSceneAt(int i) => Engine.scenes[i];
 		public static Scene GetActiveScene() => Engine.activeScene;
 		public static Scene GetSceneByName(string name) => Engine.scenes.Find(s => s.name == name);
-		public static void LoadScene(string name) => LoadScene(name, LoadSceneMode.Single);
 		public static void LoadScene(string name, LoadSceneMode mode) => Engine.RequestLoad(name, mode);
 		public static bool UnloadScene(string name) => UnloadScene(GetSceneByName(name));
 		public static bool UnloadScene(Scene s)

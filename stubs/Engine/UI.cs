@@ -63,7 +63,6 @@ namespace UnityEngine.Events
 			}
 			m_Calls.Add(c);
 		}
-		public int GetPersistentEventCount() => m_Calls.Count;
 		protected void InvokePersistent(object arg) { foreach (var c in m_Calls.ToArray()) c.Invoke(arg); }
 	}
 
@@ -72,7 +71,6 @@ namespace UnityEngine.Events
 	{
 		[NonSerialized] private List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction a) => (listeners ?? (listeners = new List<UnityAction>())).Add(a);
-		public void RemoveListener(UnityAction a) => listeners?.Remove(a);
 		public void RemoveAllListeners() => listeners?.Clear();
 		public void Invoke()
 		{
@@ -86,7 +84,6 @@ namespace UnityEngine.Events
 	{
 		[NonSerialized] private List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> a) => (listeners ?? (listeners = new List<UnityAction<T0>>())).Add(a);
-		public void RemoveListener(UnityAction<T0> a) => listeners?.Remove(a);
 		public void RemoveAllListeners() => listeners?.Clear();
 		public void Invoke(T0 arg)
 		{
@@ -108,15 +105,12 @@ namespace UnityEngine.EventSystems
 	public class PointerEventData : BaseEventData
 	{
 		public PointerEventData(EventSystem es) : base(es) { }
-		public Vector2 position;
-		public GameObject pointerPress;
 		public int pointerId = -1;
 	}
 
 	public interface IEventSystemHandler { }
 	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
 	public class EventSystem : MonoBehaviour
 	{
@@ -131,7 +125,6 @@ namespace UnityEngine.EventSystems
 		public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 		public static EventFunction<IPointerDownHandler> pointerDownHandler => (h, d) => h.OnPointerDown(d as PointerEventData);
 		public static EventFunction<IPointerUpHandler> pointerUpHandler => (h, d) => h.OnPointerUp(d as PointerEventData);
-		public static EventFunction<IPointerClickHandler> pointerClickHandler => (h, d) => h.OnPointerClick(d as PointerEventData);
 
 		// Calls the handler on each enabled component of an active object that has it.
 		public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
@@ -148,22 +141,21 @@ namespace UnityEngine.EventSystems
 		}
 	}
 
-	public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick }
+	public enum EventTriggerType { PointerDown, PointerUp }
 
-	public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
+	public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 	{
 		[Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
 		[Serializable]
 		public class Entry
 		{
-			public EventTriggerType eventID = EventTriggerType.PointerClick;
+			public EventTriggerType eventID;
 			public TriggerEvent callback = new TriggerEvent();
 		}
 		public List<Entry> triggers = new List<Entry>();
 		private void Run(EventTriggerType id, BaseEventData d) { foreach (var e in triggers.ToArray()) if (e.eventID == id) e.callback.Invoke(d); }
 		public void OnPointerDown(PointerEventData d) => Run(EventTriggerType.PointerDown, d);
 		public void OnPointerUp(PointerEventData d) => Run(EventTriggerType.PointerUp, d);
-		public void OnPointerClick(PointerEventData d) => Run(EventTriggerType.PointerClick, d);
 	}
 
 	public class UIBehaviour : MonoBehaviour { }
@@ -171,25 +163,7 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine
 {
-	public class RectTransform : Transform
-	{
-		[SerializeField] private Vector2 m_AnchoredPosition;
-		[SerializeField] private Vector2 m_SizeDelta = new Vector2(100, 100);
-		public Vector2 anchoredPosition { get { return m_AnchoredPosition; } set { m_AnchoredPosition = value; } }
-		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-		public Vector2 pivot = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMin, anchorMax;
-		public Rect rect => new Rect(-m_SizeDelta.x * pivot.x, -m_SizeDelta.y * pivot.y, m_SizeDelta.x, m_SizeDelta.y);
-	}
-
-	public class CanvasGroup : Component
-	{
-		public float alpha = 1f;
-		public bool interactable = true;
-		public bool blocksRaycasts = true;
-	}
-
-	public class Canvas : Behaviour { public int sortingOrder; }
+	public class RectTransform : Transform { }
 }
 
 namespace UnityEngine.UI
@@ -200,35 +174,22 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] private Color m_Color = Color.white;
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-		public bool raycastTarget = true;
-		public RectTransform rectTransform => transform as RectTransform;
 		public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
 		{
 			m_Color = useAlpha ? targetColor : new Color(targetColor.r, targetColor.g, targetColor.b, m_Color.a);
 		}
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { m_Color.a = alpha; }
-		public void SetNativeSize() { }
 	}
 
-	public class MaskableGraphic : Graphic { }
-
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
 		[SerializeField] private Sprite m_Sprite;
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-		public Type type;
-		public float fillAmount = 1f;
-		public bool preserveAspect;
 	}
 
-	public class RawImage : MaskableGraphic { public Texture texture; }
-
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		[SerializeField] private string m_Text = "";
 		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-		public int fontSize = 14;
 	}
 
 	[Serializable]
@@ -261,7 +222,6 @@ namespace UnityEngine.UI
 		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
 		public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
 		public Transition transition { get { return m_Transition; } set { m_Transition = value; } }
-		public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
 		public bool interactable
 		{
 			get { return m_Interactable; }
@@ -301,11 +261,9 @@ namespace UnityEngine.UI
 		public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
 	}
 
-	public class Toggle : Selectable { public bool isOn; }
-
 	public class Dropdown : Selectable
 	{
-		[Serializable] public class OptionData { public string text; public OptionData() { } public OptionData(string t) { text = t; } }
+		[Serializable] public class OptionData { public string text; public OptionData(string t) { text = t; } }
 		[Serializable] public class DropdownEvent : UnityEvent<int> { }
 		[SerializeField] private int m_Value;
 		public List<OptionData> options = new List<OptionData>();
@@ -315,33 +273,10 @@ namespace UnityEngine.UI
 			get { return m_Value; }
 			set { if (m_Value == value) return; m_Value = value; onValueChanged.Invoke(value); }
 		}
-		public void AddOptions(List<string> names) { foreach (var n in names) options.Add(new OptionData(n)); }
-		public void ClearOptions() => options.Clear();
 	}
 
 	public class ScrollRect : UIBehaviour
 	{
-		[Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
-		public RectTransform content;
-		public bool horizontal = true, vertical;
-		public float decelerationRate = 0.135f;
-		public Vector2 velocity;
-		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-		[SerializeField] private float m_HorizontalNormalizedPosition;
-		public float horizontalNormalizedPosition
-		{
-			get { return m_HorizontalNormalizedPosition; }
-			set { m_HorizontalNormalizedPosition = value; onValueChanged.Invoke(new Vector2(value, 0)); }
-		}
-		public float verticalNormalizedPosition;
+		public float horizontalNormalizedPosition;
 	}
-
-	public class LayoutGroup : UIBehaviour { }
-	public class HorizontalLayoutGroup : LayoutGroup { }
-	public class VerticalLayoutGroup : LayoutGroup { }
-	public class GridLayoutGroup : LayoutGroup { }
-	public class ContentSizeFitter : UIBehaviour { }
-	public class Mask : UIBehaviour { }
-	public class Outline : UIBehaviour { }
-	public class Shadow : UIBehaviour { }
 }
