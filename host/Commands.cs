@@ -26,6 +26,7 @@ namespace Host
 				case "stay": Touch(w, ContactPhase.Stay); break;
 				case "part": Engine.Contact(Collider(w[1]), Collider(w[2]), ContactPhase.Exit); break;
 				case "pause": Engine.Pause(w[1] == "on"); break;
+				case "online": Engine.Online = w[1] == "on"; break;
 				case "scene": Engine.Load(w[1]); break;
 				case "show": Console.Out.Write(Show()); break;
 				default: throw new ArgumentException("unknown command: " + w[0]);

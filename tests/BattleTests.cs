@@ -320,6 +320,8 @@ namespace Tests
 			Assert.Equal(0f, Time.timeScale);
 			Assert.True(Shown("PauseMenu"));
 			Frames(1);
+			Assert.False(SE(SEPlayer.Channel.kStandard).isPlaying);
+			Frames(14);
 			Assert.True(SE(SEPlayer.Channel.kStandard).isPlaying);
 			Run("click ButtonResume");
 			Frames(5);

@@ -168,6 +168,10 @@ namespace Tests
 			Assert.True(Find("JetFire").GetComponent<ParticleSystem>().isPlaying);
 			Assert.True(Channel(SEPlayer.Channel.kHeroLoopSound).isPlaying);
 			Assert.True(Body("Jet").velocity.x < 0);
+			var villain = Villain.GetComponent<VillainController>();
+			float health = villain.GetHealth();
+			Run("stay HeroLaser VillainHead 0");
+			Assert.True(villain.GetHealth() < health);
 			Run("up ButtonRight");
 			Frames(30);
 			Assert.Null(Find("HeroLaser"));

@@ -72,6 +72,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void NoTapReachesTheBattleBeforeItStartsSoTheDebugUnlockStaysHidden()
+		{
+			Run("scene GameScene");
+			Assert.Throws<System.ArgumentException>(() => Run("click ButtonAllUnLock"));
+			Frames(60);
+			Run("scene CharacterSelectScene");
+			Frames(30);
+			Run("drag HeroScrollView 0.75");
+			Frames(40);
+			Assert.Contains("HeroLock", Screen());
+			Assert.False(GameData.Instance.GetHeroUnLock(1));
+		}
+
+		[Fact]
 		public void RestoreReportsUnsupportedOffAppleAndIsHiddenOnAndroid()
 		{
 			Run("click ButtonStart");
@@ -233,6 +247,31 @@ namespace Tests
 			Assert.Contains("[LoadSuccessfulScene]", Screen());
 			Assert.Equal(7, GameData.Instance.deathCount);
 			Assert.Equal(2, GameData.Instance.remainingLives);
+		}
+
+		[Fact]
+		public void OfflineTheSignInFailsAndRequestsAnswerErrorsThatShowTheFailures()
+		{
+			Start(online: false);
+			Run("click ButtonSave");
+			Frames(40);
+			Assert.Contains("warning: Authenticate: Failed to sign in with Google Play Games.", Log);
+			Run("click ButtonCloudSave");
+			Frames(2);
+			Assert.False(Find("ButtonCloudSave").GetComponent<Button>().enabled);
+			Assert.DoesNotContain("[SaveSuccessfulScene]", Screen());
+
+			Start();
+			Run("click ButtonSave");
+			Frames(40);
+			Run("online off", "click ButtonCloudSave");
+			Frames(2);
+			Assert.Contains("[SaveFailedScene]", Screen());
+			Run("click ButtonOK");
+			Frames(2);
+			Run("click ButtonCloudLoad");
+			Frames(2);
+			Assert.Contains("[LoadFailedScene]", Screen());
 		}
 
 		[Fact]

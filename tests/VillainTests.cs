@@ -37,14 +37,8 @@ namespace Tests
 		[Fact]
 		public void ABlowSwingsTheArmForItsDurationAndBumpsUpUnlessTheRecipeTakesTheCounterAttackAway()
 		{
-			StartBattle(villain: 0, stage: 0);
-			var crate = new GameObject("Crate", typeof(Rigidbody2D), typeof(BoxCollider2D));
-			Engine.Contact(crate.GetComponent<Collider2D>(), Find("VillainHead").GetComponent<Collider2D>(), ContactPhase.Stay);
-			Assert.False(Hinge("VillainArm").useMotor);
-			Assert.Null(Villain.GetComponent<VillainActionEventReceiver>());
-
 			StartBattle(villain: 0, stage: 1);
-			crate = new GameObject("Crate", typeof(Rigidbody2D), typeof(BoxCollider2D));
+			var crate = new GameObject("Crate", typeof(Rigidbody2D), typeof(BoxCollider2D));
 			Engine.Contact(crate.GetComponent<Collider2D>(), Find("VillainHead").GetComponent<Collider2D>(), ContactPhase.Stay);
 			Assert.True(Hinge("VillainArm").useMotor);
 			Assert.True(Sounded(SEPlayer.Key.kVillain01Voice));
@@ -58,6 +52,13 @@ namespace Tests
 			Frames(80);
 			Assert.False(Hinge("VillainArm").useMotor);
 			Assert.Equal(20f, VC.GetHealth());
+
+			// after the first battle, no pause comes between the recipe's switch-off and the start
+			StartBattle(villain: 0, stage: 0);
+			crate = new GameObject("Crate", typeof(Rigidbody2D), typeof(BoxCollider2D));
+			Engine.Contact(crate.GetComponent<Collider2D>(), Find("VillainHead").GetComponent<Collider2D>(), ContactPhase.Stay);
+			Assert.False(Hinge("VillainArm").useMotor);
+			Assert.Null(Find("ShockWave(Clone)"));
 		}
 
 		[Fact]

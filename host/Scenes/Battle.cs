@@ -122,7 +122,10 @@ namespace Host
 			On(Button("ButtonPause", battle.transform, "II", pause, "Show", true), data, "StartPauseMenu");
 			Button("ButtonResume", pause.transform, "RESUME", pause, "Hide", true);
 			On(Button("ButtonQuit", pause.transform, "QUIT", data, "EndPauseMenu"), gs, "OpenCharacterSelect");
-			pause.gameObject.SetActive(false);
+			// the system's ready event hides it, once its controller has started
+			var ready = pause.gameObject.WithEvents<GameEventReceiver>();
+			ready.useActiveControl = false;
+			ready.gameReadyEvent.AddPersistentListener(pause.gameObject, "SetActive", false);
 
 			var control = gs.battleControlUI = UI("BattleControlUI", canvas);
 			var guide = control.Add<HeroControlButtonGuide>();

@@ -133,6 +133,7 @@ namespace Host
 					var jet = Pad("Jet");
 					var laser = Go("HeroLaser", jet.transform, typeof(BoxCollider2D));
 					laser.tag = "Hero";
+					laser.GetComponent<BoxCollider2D>().isTrigger = true;
 					laser.SetActive(false);
 					var ll = root.Add<HeroLaserLauncher>(l =>
 					{

@@ -17,7 +17,7 @@ namespace UnityEngine
 
 	public class Object
 	{
-		internal bool destroyed;
+		internal bool destroyed, destroyQueued;
 		private string m_Name = "";
 		private static int nextId = 1;
 		private readonly int id = nextId++;

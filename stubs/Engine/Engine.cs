@@ -81,11 +81,12 @@ namespace UnityEngine
 			finally { assetDepth--; }
 		}
 
-		/// <summary>Loads a scene at once (as the next frame would), for hosts starting up.</summary>
+		/// <summary>Loads a scene at once and starts it (as the next frame would), so that no input reaches it unstarted.</summary>
 		public static void Load(string name)
 		{
 			pendingLoads.Add((name, LoadSceneMode.Single));
 			ProcessLoads();
+			RunStarts();
 		}
 
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
@@ -99,12 +100,7 @@ namespace UnityEngine
 			nextDown.Clear(); nextUp.Clear();
 
 			ProcessLoads();
-			foreach (var b in Behaviours())
-				if (!b.engineStarted && b.engineAwoken && b.enabled && b.gameObject.activeInHierarchy && !b.destroyed)
-				{
-					b.engineStarted = true;
-					Call(b, "Start");
-				}
+			RunStarts();
 
 			fixedAccumulator += FrameTime * Time.timeScale;
 			while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f && Time.timeScale > 0)
@@ -133,7 +129,25 @@ namespace UnityEngine
 			Time.Advance();
 		}
 
-		private static bool Runs(MonoBehaviour b) => b.engineStarted && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy;
+		private static void RunStarts()
+		{
+			foreach (var b in Behaviours())
+				if (!b.engineStarted && b.engineAwoken && b.enabled && b.gameObject.activeInHierarchy && !b.destroyed && !Queued(b))
+				{
+					b.engineStarted = true;
+					Call(b, "Start");
+				}
+		}
+
+		private static bool Runs(MonoBehaviour b) => b.engineStarted && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy && !Queued(b);
+
+		// What Destroy has queued (the behaviour, its object or a parent) gets no Start, update or coroutine step.
+		private static bool Queued(Component c)
+		{
+			if (c.destroyQueued) return true;
+			for (var t = c.transform; t != null; t = t.parent) if (t.gameObject.destroyQueued) return true;
+			return false;
+		}
 
 		private static IEnumerable<MonoBehaviour> Behaviours()
 		{
@@ -212,7 +226,7 @@ namespace UnityEngine
 			else if (m.engineOnEnableCalled) { m.engineOnEnableCalled = false; Call(m, "OnDisable"); }
 		}
 
-		internal static void QueueDestroy(Object o) { if (!destroyQueue.Contains(o)) destroyQueue.Add(o); }
+		internal static void QueueDestroy(Object o) { o.destroyQueued = true; if (!destroyQueue.Contains(o)) destroyQueue.Add(o); }
 
 		internal static void DestroyNow(Object o)
 		{
@@ -270,6 +284,7 @@ namespace UnityEngine
 			{
 				if (co.done) continue;
 				if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { co.done = true; continue; }
+				if (Queued(co.owner)) continue;
 				if (co.resumeFrame > frameCount || Time.time < co.resumeTime) continue;
 				if (co.waitFor != null && !co.waitFor.done) continue;
 				Step(co);

@@ -1,6 +1,7 @@
 // Stands in for the Play Games plugin (sign-in and cloud saved games): activating makes the platform
-// Social.Active and its user signs in at once; saved games live in memory by file name (open,
-// commit, read, delete), across scene loads, until PlayGamesPlatform.Reset() or an engine reset.
+// Social.Active and its user signs in at once while Engine.Online, and fails to while offline; saved
+// games live in memory by file name (open, commit, read, delete), across scene loads, until
+// PlayGamesPlatform.Reset() or an engine reset; an open, commit or read made offline answers NetworkError.
 // It also declares, empty, the plugin types that the plugin files in src/GooglePlayGames and src/Com
 // name but nothing calls. DataSource is declared in src/, which this assembly cannot see, so the
 // open call takes it as an Enum.
@@ -44,8 +45,8 @@ namespace GooglePlayGames
 			public string id { get { return "player"; } }
 			public void Authenticate(Action<bool> callback)
 			{
-				authenticated = true;
-				callback(true);
+				authenticated = Engine.Online;
+				callback(authenticated);
 			}
 		}
 	}
@@ -69,7 +70,7 @@ namespace GooglePlayGames
 		{
 			SavedFile file;
 			if (!files.TryGetValue(filename, out file)) file = new SavedFile { Filename = filename, Description = string.Empty };
-			callback(SavedGameRequestStatus.Success, file);
+			callback(Status(), file);
 		}
 
 		// The "player" picks the most recent saved game, else a new unnamed one when creating is offered, else closes.
@@ -85,6 +86,7 @@ namespace GooglePlayGames
 		public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata,
 			byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
 		{
+			if (!Engine.Online) { callback(SavedGameRequestStatus.NetworkError, metadata); return; }
 			var file = new SavedFile
 			{
 				Filename = metadata.Filename,
@@ -99,11 +101,13 @@ namespace GooglePlayGames
 		public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
 		{
 			SavedFile file;
-			completedCallback(SavedGameRequestStatus.Success,
-				files.TryGetValue(metadata.Filename, out file) ? (byte[])file.data.Clone() : new byte[0]);
+			completedCallback(Status(),
+				!Engine.Online ? null : files.TryGetValue(metadata.Filename, out file) ? (byte[])file.data.Clone() : new byte[0]);
 		}
 
 		public void Delete(ISavedGameMetadata metadata) { files.Remove(metadata.Filename); }
+
+		static SavedGameRequestStatus Status() { return Engine.Online ? SavedGameRequestStatus.Success : SavedGameRequestStatus.NetworkError; }
 	}
 }
 
@@ -125,7 +129,7 @@ namespace GooglePlayGames.BasicApi
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-	public enum SavedGameRequestStatus { Success }
+	public enum SavedGameRequestStatus { Success, NetworkError }
 	public enum SelectUIStatus { SavedGameSelected, UserClosedUI }
 	public enum ConflictResolutionStrategy { UseLongestPlaytime }
 
