@@ -186,7 +186,8 @@ public class SEPlayer : MonoBehaviour {
 		this.LoadAudioClip((int)key);
 		audioSources [(int)channel].volume = 1f;
 		audioSources [(int)channel].loop = true;
-		audioSources [(int)channel].PlayOneShot (audioClips [(int)key]);
+		audioSources [(int)channel].clip = audioClips [(int)key];
+		audioSources [(int)channel].Play ();
 	}
 	
 	public void Stop(Channel channel,Key key){

@@ -14,6 +14,9 @@ public class TestSaveLoad : MonoBehaviour
 	[SerializeField]
 	SaveLoadManager saveLoadManager;
 
+	[SerializeField]
+	Text saveDataText;
+
 	void Start ()
 	{
 		// The first refresh is forced; refreshes from callbacks and from OnChangeData are not.
@@ -35,6 +38,11 @@ public class TestSaveLoad : MonoBehaviour
 
 	void UpdateSaveDataText(bool force)
 	{
+		string text = saveLoadManager.GetSaveData.ToString();
+		if (force || saveDataText.text != text)
+		{
+			saveDataText.text = text;
+		}
 	}
 
 	static string Reverse(string str)

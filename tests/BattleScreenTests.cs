@@ -135,7 +135,8 @@ namespace Tests
 			Assert.InRange(bgm.time, 4f, 4.1f);
 			Run("hit HeroLeftReg RightSaw 1");
 			var loop = SE(SEPlayer.Channel.kVillainLoopSound);
-			Assert.True(loop.isPlaying && loop.loop);
+			Frames(60);
+			Assert.True(loop.isPlaying);
 			Run("part HeroLeftReg RightSaw");
 			Frames(10);
 			Assert.InRange(loop.volume, 0.1f, 0.9f);

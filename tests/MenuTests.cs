@@ -286,7 +286,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TestScreenLogsCallbacksAutoSavesOnlyChangesAndDeletes()
+		public void TestScreenShowsTheDataLogsCallbacksAutoSavesOnlyChangesAndDeletes()
 		{
 			var prefs = Path.Combine(DataPath, "PlayerPrefs.json");
 			Run("scene TestSaveLoadScene");
@@ -299,7 +299,11 @@ namespace Tests
 			File.Delete(prefs);
 			Run("click ButtonAutoSave");
 			Assert.False(File.Exists(prefs));
+			var shown = Find("SaveData").GetComponent<Text>();
+			Assert.Contains("\"m_remainingLives\": 5,", shown.text);
 			GameData.Instance.remainingLives = 1;
+			Run("click ButtonOnChangeData");
+			Assert.Contains("\"m_remainingLives\": 1,", shown.text);
 			Run("click ButtonAutoSave");
 			Assert.Equal(1, Saved(DataPath).GetProperty("m_remainingLives").GetInt32());
 

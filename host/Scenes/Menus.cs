@@ -173,12 +173,12 @@ namespace Host
 				ad.Set(f + "Button", Button("Button" + char.ToUpperInvariant(f[0]) + f.Substring(1), canvas, f));
 		}
 
-		// The save test screen: buttons to the save manager and to TestSaveLoad.OnChangeData.
+		// The save test screen: the save data's text, buttons to the save manager and to TestSaveLoad.OnChangeData.
 		private static void TestSaveLoadScreen()
 		{
 			var canvas = Canvas("TestSaveLoadCanvas", out _);
 			var manager = GameData.Instance.GetSaveLoadManager();
-			var test = canvas.gameObject.Add<TestSaveLoad>().Set("saveLoadManager", manager);
+			var test = canvas.gameObject.Add<TestSaveLoad>().Set("saveLoadManager", manager).Set("saveDataText", UI("SaveData", canvas, "").GetComponent<Text>());
 			foreach (var m in new[] { "CloudAuthenticate", "CloudSave", "CloudLoad", "AutoSave", "Delete" }) Button("Button" + m, canvas, m, manager, m);
 			Button("ButtonOnChangeData", canvas, "OnChangeData", test, "OnChangeData");
 		}
