@@ -146,7 +146,7 @@ namespace Tests
 
 			Run("click ButtonReview");
 			Frames(40);
-			Assert.Contains("OpenURL: ", Log);
+			Assert.Contains("OpenURL: store://review", Log);
 			Assert.True(d.neverDemandedReview);
 			Assert.Equal(1f, Time.timeScale);
 			Assert.DoesNotContain("[ReviewScene]", Screen());
@@ -165,8 +165,9 @@ namespace Tests
 			Win();
 			Frames(60);
 			Assert.True(Shown("Victory(Clone)"));
+			Frames(90);
 			Assert.DoesNotContain("CardNew", Screen());
-			Frames(200);
+			Frames(110);
 			Assert.Contains("[ReviewScene]", Screen());
 			Run("click ButtonLater");
 			Frames(40);
@@ -230,10 +231,12 @@ namespace Tests
 			Assert.Equal(10, GameData.Instance.remainingLives);
 			Assert.False(Find("CardCoinCharge(Clone)").GetComponent<Button>().enabled);
 			Frames(20);
+			Assert.Equal(0f, AudioListener.volume);
 			Assert.Contains("Lives \"0\"", Screen());
 			Assert.True(Shown("ButtonTryAgain"));
 			Frames(150);
 			Assert.False(GameData.Instance.movieRewardPlaying);
+			Assert.Equal(1f, AudioListener.volume);
 			Assert.True(Find("CardCoinCharge(Clone)").GetComponent<Button>().enabled);
 			Assert.Contains("Lives \"10\"", Screen());
 			Assert.False(Shown("CardFreeCoin(Clone)"));

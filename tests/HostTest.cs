@@ -11,7 +11,7 @@ namespace Tests
 	/// <summary>Starts the host on a fresh data folder, as a user would, and reads what the game logs.</summary>
 	public abstract class HostTest : IDisposable
 	{
-		protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "limp-tests-" + Guid.NewGuid().ToString("N"));
+		protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		private readonly StringWriter log = new StringWriter();
 		private readonly TextWriter stdout = Console.Out;
 

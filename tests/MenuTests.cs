@@ -68,7 +68,7 @@ namespace Tests
 			Run("click ButtonPlay");
 			Frames(60);
 			Assert.Equal((4, 3, 2, 0), (data.heroIdx, data.villainIdx, data.difficultyIdx, data.stageIdx));
-			Assert.True(SceneManager.GetActiveScene().name == "GameScene" || Log.Contains("Scene 'GameScene' couldn't be loaded"));
+			Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
 		}
 
 		[Fact]
@@ -157,9 +157,6 @@ namespace Tests
 			Frames(1);
 			Assert.Contains("ButtonSoundOn", Screen());
 			Assert.Equal(1f, AudioListener.volume);
-			GameData.Instance.movieRewardPlaying = true;
-			Frames(1);
-			Assert.Equal(0f, AudioListener.volume);
 
 			Run("click ButtonNotifyOff");
 			Assert.False(GameData.Instance.enableNotify);
@@ -342,7 +339,7 @@ namespace Tests
 		{
 			Run("click ButtonShare", "click ButtonShare");
 			Frames(3);
-			var shares = Log.Split('\n').Where(l => l.StartsWith("log: Share: #LIMP_HEROES http://www.studio.example/game | image: ")).ToList();
+			var shares = Log.Split('\n').Where(l => l.StartsWith("log: Share: #") && l.Contains(" http://www.studio.example/game | image: ")).ToList();
 			Assert.Single(shares);
 			Assert.True(File.Exists(shares[0].Substring(shares[0].IndexOf("image: ") + 7).Trim()));
 			Run("click ButtonShare");

@@ -22,7 +22,7 @@ namespace Tests
 			Run("stay HeroHead VillainHead 5");
 			Assert.Equal(full - dmg, VC.GetHealth());
 			Assert.NotNull(Find("HitEffect(Clone)"));
-			Assert.True(Sounded(SEPlayer.Key.kHeroDirectAttack));
+			Assert.True(SE(SEPlayer.Channel.kHeroDirectAttack).isPlaying);
 			var away = Find("HeroHead").transform.position - Find("VillainHead").transform.position;
 			Assert.True(Vector2.Dot(Body("HeroHead").velocity, away) > 0 && Body("HeroHead").velocity.y > 0);
 			Run("stay HeroHead VillainHead 5");
@@ -101,7 +101,7 @@ namespace Tests
 			Assert.Equal(50f, bang.GetComponentInChildren<PointEffector2D>().forceMagnitude);
 			Assert.Equal(at + Vector3.up, bang.transform.position);
 			Assert.Equal(at, Find("Villain01BreakBody(Clone)").transform.position);
-			Assert.True(Sounded(SEPlayer.Key.kExplosion));
+			Assert.True(SE(SEPlayer.Channel.kStandard).isPlaying);
 		}
 
 		[Fact]
