@@ -109,6 +109,7 @@ public class GUIAnimationColor : GUIAnimation
     {
         if (this.currentanimationData.loopType != iTween.LoopType.none)
         {
+            this.isFinied = true;
             return;
         }
 

@@ -57,7 +57,7 @@ public class GUIAnimationController : MonoBehaviour
         }
     }
 
-    void Start()
+    void Awake()
     {
         animations.Clear();
         CheckGUIAnimation();

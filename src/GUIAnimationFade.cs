@@ -93,6 +93,7 @@ public class GUIAnimationFade : GUIAnimation
     {
         if(currentanimationData.loopType != iTween.LoopType.none)
         {
+            isFinied = true;
             return;
         }
         Color c = targetImage.color;

@@ -79,6 +79,7 @@ public class GUIAnimationMove : GUIAnimation
     {
         if(currentanimationData.loopType != iTween.LoopType.none)
         {
+            isFinied = true;
             return;
         }
         gameObject.transform.localPosition = currentanimationData.moveTo;

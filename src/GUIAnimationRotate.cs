@@ -81,6 +81,7 @@ public class GUIAnimationRotate : GUIAnimation
     {
         if(currentanimationData.loopType != iTween.LoopType.none)
         {
+            isFinied = true;
             return;
         }
         gameObject.transform.localRotation = Quaternion.Euler(currentanimationData.rotateTo);

@@ -80,6 +80,7 @@ public class GUIAnimationScale : GUIAnimation
     {
         if(currentanimationData.loopType != iTween.LoopType.none)
         {
+            isFinied = true;
             return;
         }
         gameObject.transform.localScale = new Vector3(currentanimationData.scaleTo.x, currentanimationData.scaleTo.y);

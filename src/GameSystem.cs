@@ -224,11 +224,16 @@ public class GameSystem : MonoBehaviour {
 
     private IEnumerator MovieReward()
     {
-        // 動画リワードの再生が終わってないならネットワーク接続エラーなどで動画再生に入らなかった
+        // 動画リワードの再生が終わってないならネットワーク接続エラーなどで動画再生に入らなかったか途中で閉じられた
         if (!isMovieRewardFinishedPlaying)
         {
+            remainingLivesSetter.enabled = true;
+            buttonAdapter.SetEnableAll(true);
             yield break;
         }
+
+        GameData.Instance.remainingLives += 10;
+        GameData.Instance.SaveDataSave();
 
         yield return new WaitForSeconds(1f);
 
@@ -792,9 +797,7 @@ public class GameSystem : MonoBehaviour {
                 {
                     PlayMovieReward();
                     
-                    GameData.Instance.remainingLives += 10;
                     remainingLivesSetter.enabled = false;
-                    GameData.Instance.SaveDataSave();
 
                     isMovieRewardCancelCheck = true;
                     StartCoroutine(MovieRewardCancel());

@@ -38,7 +38,7 @@ public class HeroJetpackPostureControl : HeroControlUnit
 
             // 補正する必要がある
             if (toAngle >= 0) {
-                float newAngle = Mathf.Lerp(controllObjectAngle, toAngle, controlRate);
+                float newAngle = Mathf.LerpAngle(controllObjectAngle, toAngle, controlRate);
                 rb2d.MoveRotation(newAngle);
             }
         }

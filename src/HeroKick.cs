@@ -56,8 +56,8 @@ public class HeroKick : HeroControlUnit
         heroLeftRegHingeLimit = heroLeftReg.GetComponent<HingeJoint2D>().limits;
     }
 	
-	// Update is called once per frame
-	private void Update ()
+	// 物理ステップごとに蹴る力を加える
+	private void FixedUpdate ()
     {
         if (isKick) {
             Vector3 kickForceNormalize = kKickDir;

@@ -100,8 +100,8 @@ public class HeroLaserLauncher : HeroControlUnit
         laserLaunchingPadRigidbody = laserLaunchingPad.GetComponent<Rigidbody2D>();
     }
 
-    // Update is called once per frame
-    private void Update()
+    // 物理ステップごとに推力を加える
+    private void FixedUpdate()
     {
         UpdateLaser();
     }

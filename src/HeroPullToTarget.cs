@@ -1,5 +1,5 @@
 /*
- * Each frame this pushes its own Rigidbody2D toward the villain's position plus targetOffset, with
+ * Each physics step this pushes its own Rigidbody2D toward the villain's position plus targetOffset, with
  * a fixed strength, until Disable is called.
  */
 using UnityEngine;
@@ -25,7 +25,7 @@ public class HeroPullToTarget : MonoBehaviour
 		myRigidbody = GetComponent<Rigidbody2D>();
 	}
 
-	private void Update()
+	private void FixedUpdate()
 	{
 		// 操作不可なら何もしない
 		if (isDisable)
@@ -35,10 +35,8 @@ public class HeroPullToTarget : MonoBehaviour
 
 		// 吸い寄せ対象へのベクトル
 		Vector2 pull = (Vector2)(heroController.villain.transform.position + targetOffset - transform.position);
-		// After normalizing, the force does not depend on distance; its size is kPullForce times
-		// timeScale, so a timeScale of 0.5 gives 50.
+		// After normalizing, the force does not depend on distance; its size is kPullForce.
 		pull.Normalize();
-		pull *= Time.timeScale;
 
 		pull *= kPullForce;
 

@@ -65,8 +65,8 @@ public class SceneChanger : MonoBehaviour {
 	
 	void Update()
 	{
-		// runOnStart=trueでスプラッシュ表示を待たないか表示完了済みの場合
-		if (runOnStart == true) {
+		// runOnStart=trueで未ロード、且つスプラッシュ表示を待たないか表示完了済みの場合
+		if (runOnStart == true && !isLoaded) {
 			if(!isWaitShowSplash || !Application.isShowingSplashScreen)
 				LoadLevel();			
 		}

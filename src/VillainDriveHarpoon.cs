@@ -71,7 +71,7 @@ public class VillainDriveHarpoon : MonoBehaviour
 			while((this.isDisable || this.isNotThrown) && !this.isThrowEnd)
 			{
 				MoveToStartPosition();
-				yield return 0;
+				yield return new WaitForFixedUpdate();
 			}
 
 			{
@@ -89,7 +89,7 @@ public class VillainDriveHarpoon : MonoBehaviour
 				{
 					MoveToStartPosition();
 					time += Time.deltaTime;
-					yield return 0;
+					yield return new WaitForFixedUpdate();
 				}
 			}
 
@@ -109,7 +109,7 @@ public class VillainDriveHarpoon : MonoBehaviour
 				{
 					MoveToStartPosition();
 					time += Time.deltaTime;
-					yield return 0;
+					yield return new WaitForFixedUpdate();
 				}
 			}
 

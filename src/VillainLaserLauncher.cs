@@ -190,12 +190,12 @@ public class VillainLaserLauncher : MonoBehaviour
         laserLaunchingPadRigidbody = laserLaunchingPad.GetComponent<Rigidbody2D>();
     }
 
-    private void Update()
+    private void FixedUpdate()
     {
         if ( isDisable )
             return;
 
-        // Runs every frame during the wait too; ExecuteLaser's guard drops all but the first
+        // Runs every physics step during the wait too; ExecuteLaser's guard drops all but the first
         // request.
         if ( kIsAuto && !isLaser )
             RequestStartLaser();
@@ -203,11 +203,10 @@ public class VillainLaserLauncher : MonoBehaviour
         if ( isLaser && laserLaunchingPadRigidbody )
         {
             // The unit vector from pad to laserLaunchDir is negated and scaled by
-            // kLaserReactionForce, pushing the pad opposite the beam. Time.timeScale zeroes the
-            // push while paused, and the default force of 0 gives no recoil.
+            // kLaserReactionForce, pushing the pad opposite the beam once per physics step, none
+            // while paused, and the default force of 0 gives no recoil.
             Vector3 force = laserLaunchDir.transform.position - laserLaunchingPadRigidbody.transform.position;
             force.Normalize();
-            force *= Time.timeScale;
             laserLaunchingPadRigidbody.AddForce( new Vector2( -force.x * kLaserReactionForce, -force.y * kLaserReactionForce ), ForceMode2D.Force );
         }
     }

@@ -1,7 +1,7 @@
 /*
  * Drags this object's rigidbody toward the missile shooter's current targetPoint plus
- * targetOffset. The force has a constant size of kPullForce, is applied every frame, and is scaled
- * to zero by Time.timeScale while paused.
+ * targetOffset. The force has a constant size of kPullForce and is applied every physics step, so
+ * none while paused.
  */
 using UnityEngine;
 
@@ -26,13 +26,12 @@ public class VillainMissileShooterPullToTarget : MonoBehaviour
         myRigidbody = GetComponent<Rigidbody2D>();
     }
 
-    private void Update()
+    private void FixedUpdate()
     {
         // The Vector3 result is cast to Vector2, dropping z. Normalising makes a target 10 units
         // away pull exactly as hard as one 1 unit away.
         Vector2 force = villainMissileShooter.targetPoint + targetOffset - transform.position;
         force.Normalize();
-        force *= Time.timeScale;
         force *= kPullForce;
         myRigidbody.AddForce( force, ForceMode2D.Force );
     }

@@ -228,18 +228,38 @@ namespace Tests
 			Assert.DoesNotContain("Ad shown: interstitial", Log);
 			Run("click CardFreeCoin(Clone)");
 			Assert.Contains("Ad shown: movie reward", Log);
-			Assert.Equal(10, GameData.Instance.remainingLives);
+			Assert.Equal(0, GameData.Instance.remainingLives);
 			Assert.False(Find("CardCoinCharge(Clone)").GetComponent<Button>().enabled);
 			Frames(20);
 			Assert.Equal(0f, AudioListener.volume);
 			Assert.Contains("Lives \"0\"", Screen());
-			Assert.True(Shown("ButtonTryAgain"));
+			Assert.True(Shown("ButtonRestart"));
 			Frames(150);
 			Assert.False(GameData.Instance.movieRewardPlaying);
+			Assert.Equal(10, GameData.Instance.remainingLives);
+			Assert.True(Shown("ButtonTryAgain"));
 			Assert.Equal(1f, AudioListener.volume);
 			Assert.True(Find("CardCoinCharge(Clone)").GetComponent<Button>().enabled);
 			Assert.Contains("Lives \"10\"", Screen());
 			Assert.False(Shown("CardFreeCoin(Clone)"));
+		}
+
+		[Fact]
+		public void AMovieClosedBeforeItsEndGivesNoLivesAndTheButtonsBack()
+		{
+			GameData.Instance.remainingLives = 1;
+			StartBattle();
+			Die();
+			Frames(400);
+			Run("click CardFreeCoin(Clone)");
+			Frames(5);
+			// the player closes the movie: the ad reports its close before its end
+			AdfurikunMovieRewardUtility.instance.gameObject.SetActive(false);
+			System.MovieRewardCallback(new System.Collections.ArrayList { (int)AdfurikunMovieRewardUtility.ADF_MovieStatus.CLOSE, "", "" });
+			Frames(150);
+			Assert.Equal(0, GameData.Instance.remainingLives);
+			Assert.True(System.remainingLivesSetter.enabled);
+			Assert.True(Find("CardCoinCharge(Clone)").GetComponent<Button>().enabled);
 		}
 
 		[Fact]
@@ -339,6 +359,20 @@ namespace Tests
 			Assert.False(Shown("CardRoot1"));
 			System.GetComponent<GameDataSetter>().EndPauseMenu();
 			Assert.Equal(0.05f, Time.timeScale);
+		}
+
+		[Fact]
+		public void ALoopingShowCompletesAfterItsFirstPassAndTheMenuStillHides()
+		{
+			StartBattle();
+			Find("Canvas").transform.Find("PauseMenu").GetComponent<GUIAnimationFade>().animationData[0].loopType = iTween.LoopType.pingPong;
+			Run("click ButtonPause");
+			Frames(15);
+			Assert.True(SE(SEPlayer.Channel.kStandard).isPlaying);
+			Run("click ButtonResume");
+			Frames(25);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.False(Shown("PauseMenu"));
 		}
 
 		[Fact]

@@ -82,8 +82,13 @@ namespace Tests
 			Assert.Equal(90f, Joint("HeroLeftCus").limits.max);
 			Assert.True(Joint("HeroLeftThigh").useMotor);
 			Assert.True(Body("HeroRightReg").velocity.x > 0 && Body("HeroRightReg").velocity.y < 0);
-			Run("up ButtonRight");
+			System.GetComponent<GameDataSetter>().StartPauseMenu();
 			var v = Body("HeroRightReg").velocity;
+			Frames(5);
+			Assert.Equal(v, Body("HeroRightReg").velocity);
+			System.GetComponent<GameDataSetter>().EndPauseMenu();
+			Run("up ButtonRight");
+			v = Body("HeroRightReg").velocity;
 			Frames(5);
 			Assert.Equal(v, Body("HeroRightReg").velocity);
 			Assert.Equal(-40f, Joint("HeroLeftThigh").limits.min);
@@ -168,6 +173,12 @@ namespace Tests
 			Assert.True(Find("JetFire").GetComponent<ParticleSystem>().isPlaying);
 			Assert.True(Channel(SEPlayer.Channel.kHeroLoopSound).isPlaying);
 			Assert.True(Body("Jet").velocity.x < 0);
+			var data = System.GetComponent<GameDataSetter>();
+			data.StartPauseMenu();
+			var jet = Body("Jet").velocity;
+			Frames(10);
+			Assert.Equal(jet, Body("Jet").velocity);
+			data.EndPauseMenu();
 			var villain = Villain.GetComponent<VillainController>();
 			float health = villain.GetHealth();
 			Run("stay HeroLaser VillainHead 0");
@@ -227,6 +238,9 @@ namespace Tests
 			Run("down ButtonRight");
 			Frames(3);
 			Assert.True(body.eulerAngles.z < 1f);
+			body.rotation = Quaternion.Euler(0, 0, 340);
+			Frames(1);
+			Assert.InRange(body.eulerAngles.z, 355f, 360f);
 			Run("up ButtonRight");
 			body.rotation = Quaternion.Euler(0, 0, 250);
 			Frames(3);

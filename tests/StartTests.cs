@@ -26,6 +26,15 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AnAddingChangerRunOnStartAddsItsSceneOnce()
+		{
+			var changer = new UnityEngine.GameObject("OptionOnStart").AddComponent<SceneChanger>();
+			(changer.sceneName, changer.isAdd, changer.isFade) = ("OptionScene", true, false);
+			Frames(5);
+			Assert.Equal(2, UnityEngine.SceneManagement.SceneManager.sceneCount);
+		}
+
+		[Fact]
 		public void SavedDataIsReadBackOnTheNextStartAndDeleteBringsTheFirstValuesBack()
 		{
 			var data = GameData.Instance;

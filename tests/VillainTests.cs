@@ -200,6 +200,10 @@ namespace Tests
 			StartBattle(villain: 4, stage: 1);
 			var harpoon = Body("VillainHarpoon");
 			harpoon.transform.position += Vector3.right;
+			System.GetComponent<GameDataSetter>().StartPauseMenu();
+			Frames(10);
+			Assert.Equal(Vector2.zero, harpoon.velocity);
+			System.GetComponent<GameDataSetter>().EndPauseMenu();
 			Frames(150);
 			Assert.True(harpoon.velocity.x < 0);
 			harpoon.transform.position -= Vector3.right;

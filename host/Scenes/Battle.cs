@@ -92,7 +92,6 @@ namespace Host
 			Go("CommonEffect", null, typeof(CommonEffect));
 			var pers = Go("PersCamera", null, typeof(Camera), typeof(SmoothFollowTarget));
 			var ortho = Go("OrthoCamera", null, typeof(Camera), typeof(SmoothFollowTarget));
-			// the UIs before the system, so that their animation controllers start before the system hides them
 			var canvas = UI("Canvas", null).transform;
 			string[] names = { "BattleUI", "PauseMenu", "BattleReadyUI", "FirstBattleUITop", "FirstBattleUIBottom", "HeroDeadUIMiddle", "HeroDeadUIBottom", "HeroWinUI", "VictoryUI", "EveryplayButtons" };
 			var ui = new GameObject[names.Length];
@@ -122,10 +121,7 @@ namespace Host
 			On(Button("ButtonPause", battle.transform, "II", pause, "Show", true), data, "StartPauseMenu");
 			Button("ButtonResume", pause.transform, "RESUME", pause, "Hide", true);
 			On(Button("ButtonQuit", pause.transform, "QUIT", data, "EndPauseMenu"), gs, "OpenCharacterSelect");
-			// the system's ready event hides it, once its controller has started
-			var ready = pause.gameObject.WithEvents<GameEventReceiver>();
-			ready.useActiveControl = false;
-			ready.gameReadyEvent.AddPersistentListener(pause.gameObject, "SetActive", false);
+			pause.gameObject.SetActive(false);
 
 			var control = gs.battleControlUI = UI("BattleControlUI", canvas);
 			var guide = control.Add<HeroControlButtonGuide>();

@@ -212,6 +212,9 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
+	// Resumes the coroutine after the next physics step's FixedUpdate.
+	public class WaitForFixedUpdate : YieldInstruction { }
+
 	public class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
@@ -220,6 +223,7 @@ namespace UnityEngine
 		internal int resumeFrame;
 		internal float resumeTime = float.MinValue;
 		internal Coroutine waitFor;
+		internal bool fixedStep;
 	}
 
 	// Finds and calls message methods (of any access) by name.

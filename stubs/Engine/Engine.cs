@@ -109,6 +109,7 @@ namespace UnityEngine
 				inFixedUpdate = true;
 				Time.fixedTime += Time.fixedDeltaTime;
 				foreach (var b in Behaviours()) if (Runs(b)) Call(b, "FixedUpdate");
+				RunCoroutines(true);
 				foreach (var c in components.ToArray()) if (c is Joint2D j && !j.destroyed && j.gameObject.activeInHierarchy) j.Step(Time.fixedDeltaTime);
 				inFixedUpdate = false;
 			}
@@ -278,11 +279,11 @@ namespace UnityEngine
 			return co;
 		}
 
-		private static void RunCoroutines()
+		private static void RunCoroutines(bool fixedStep = false)
 		{
 			foreach (var co in coroutines.ToArray())
 			{
-				if (co.done) continue;
+				if (co.done || co.fixedStep != fixedStep) continue;
 				if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { co.done = true; continue; }
 				if (Queued(co.owner)) continue;
 				if (co.resumeFrame > frameCount || Time.time < co.resumeTime) continue;
@@ -299,9 +300,10 @@ namespace UnityEngine
 			catch (Exception e) { Debug.LogException(e); more = false; }
 			if (!more) { co.done = true; return; }
 			co.resumeFrame = frameCount + 1;
-			co.resumeTime = float.MinValue; co.waitFor = null;
+			co.resumeTime = float.MinValue; co.waitFor = null; co.fixedStep = false;
 			switch (co.routine.Current)
 			{
+				case WaitForFixedUpdate _: co.fixedStep = true; co.resumeFrame = 0; break;
 				case WaitForSeconds w: co.resumeTime = Time.time + w.seconds - 1e-5f; break;
 				case Coroutine c: co.waitFor = c; break;
 				case IEnumerator e: co.waitFor = StartCoroutine(co.owner, e); break;

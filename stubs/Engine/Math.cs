@@ -184,6 +184,8 @@ namespace UnityEngine
 		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0, 1);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+		// From angle a toward angle b the shorter way round, in degrees.
+		public static float LerpAngle(float a, float b, float t) => a + (((b - a) % 360f + 540f) % 360f - 180f) * Clamp01(t);
 		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 		public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
 	}
