@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -255,7 +256,7 @@ namespace Tests
 			Frames(5);
 			// the player closes the movie: the ad reports its close before its end
 			AdfurikunMovieRewardUtility.instance.gameObject.SetActive(false);
-			System.MovieRewardCallback(new System.Collections.ArrayList { (int)AdfurikunMovieRewardUtility.ADF_MovieStatus.CLOSE, "", "" });
+			System.MovieRewardCallback(new ArrayList { (int)AdfurikunMovieRewardUtility.ADF_MovieStatus.CLOSE, "", "" });
 			Frames(150);
 			Assert.Equal(0, GameData.Instance.remainingLives);
 			Assert.True(System.remainingLivesSetter.enabled);

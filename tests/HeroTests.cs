@@ -82,11 +82,12 @@ namespace Tests
 			Assert.Equal(90f, Joint("HeroLeftCus").limits.max);
 			Assert.True(Joint("HeroLeftThigh").useMotor);
 			Assert.True(Body("HeroRightReg").velocity.x > 0 && Body("HeroRightReg").velocity.y < 0);
-			System.GetComponent<GameDataSetter>().StartPauseMenu();
+			var data = System.GetComponent<GameDataSetter>();
+			data.StartPauseMenu();
 			var v = Body("HeroRightReg").velocity;
 			Frames(5);
 			Assert.Equal(v, Body("HeroRightReg").velocity);
-			System.GetComponent<GameDataSetter>().EndPauseMenu();
+			data.EndPauseMenu();
 			Run("up ButtonRight");
 			v = Body("HeroRightReg").velocity;
 			Frames(5);
