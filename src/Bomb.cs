@@ -48,7 +48,7 @@ public class Bomb : MonoBehaviour
 
 			transform.localScale = new Vector3(scale, scale, scale);
 
-			time += 0.02f;
+			time += Time.unscaledDeltaTime;
 			yield return 0;
 		}
 

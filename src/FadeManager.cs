@@ -32,7 +32,7 @@ public class FadeManager : MonoBehaviour {
 		// フェードアウト
 		while (time <= interval){
 			fadeAlpha = Mathf.Lerp(0f, 1f, time / interval);
-			time += 0.02f;
+			time += Time.unscaledDeltaTime;
 			yield return 0;
 		}
 		SceneManager.LoadScene(scene,mode);
@@ -40,7 +40,7 @@ public class FadeManager : MonoBehaviour {
 		time = 0f;
 		while (time <= interval){
 			fadeAlpha = Mathf.Lerp(1f, 0f, time / interval);
-			time += 0.02f;
+			time += Time.unscaledDeltaTime;
 			yield return 0;
 		}
 		

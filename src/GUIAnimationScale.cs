@@ -73,7 +73,7 @@ public class GUIAnimationScale : GUIAnimation
 
     public void StartScale()
     {
-        gameObject.transform.localScale = new Vector3(currentanimationData.scaleFrom.x, currentanimationData.scaleFrom.y);
+        gameObject.transform.localScale = new Vector3(currentanimationData.scaleFrom.x, currentanimationData.scaleFrom.y, gameObject.transform.localScale.z);
     }
 
     public void CompleteScale()
@@ -83,7 +83,7 @@ public class GUIAnimationScale : GUIAnimation
             isFinied = true;
             return;
         }
-        gameObject.transform.localScale = new Vector3(currentanimationData.scaleTo.x, currentanimationData.scaleTo.y);
+        gameObject.transform.localScale = new Vector3(currentanimationData.scaleTo.x, currentanimationData.scaleTo.y, gameObject.transform.localScale.z);
 
         isFinied = true;
         currentanimationData = null;

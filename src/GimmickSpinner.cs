@@ -21,7 +21,7 @@ public class GimmickSpinner : MonoBehaviour
 		myRigidbody.isKinematic = true;
 
 		transform.localRotation = Quaternion.Euler(0.0f, 0.0f, moveRotate[moveRotateIdx]);
-		moveRotateIdx++;
+		moveRotateIdx = (moveRotateIdx + 1) % moveRotate.Length;
 
 		StartCoroutine(Rotate());
     }

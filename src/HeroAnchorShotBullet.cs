@@ -5,6 +5,7 @@ public class HeroAnchorShotBullet : MonoBehaviour {
 	const float kWaitTime = 0.01f;
 	public GameObject shotImpactEffect;
 	public HeroAnchorWire heroAnchorWire;
+	bool isHit = false;
 	IEnumerator WaitDestroy(float second)
 	{
 		yield return new WaitForSeconds(second);
@@ -15,7 +16,8 @@ public class HeroAnchorShotBullet : MonoBehaviour {
 	}	
 	void OnCollisionEnter2D(Collision2D collision){
 		Collider2D collider = collision.collider;
-		if(!collider.gameObject.CompareTag("Hero")){
+		if(!isHit && !collider.gameObject.CompareTag("Hero")){
+			isHit = true;
 			if(heroAnchorWire){
 				if(!collider.gameObject.CompareTag("Enemy")){	
 					heroAnchorWire.JointWire(transform.position);

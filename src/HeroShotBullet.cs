@@ -10,6 +10,7 @@ public class HeroShotBullet : MonoBehaviour
 	private const float kWaitTime = 0.01f;
 
 	public GameObject shotImpactEffect;
+	private bool isHit = false;
 
 	private IEnumerator WaitDestroy(float second)
 	{
@@ -25,8 +26,9 @@ public class HeroShotBullet : MonoBehaviour
 	private void OnCollisionEnter2D(Collision2D collision)
 	{
 		Collider2D _collider = collision.collider;
-		if (!_collider.gameObject.CompareTag("Hero"))
+		if (!isHit && !_collider.gameObject.CompareTag("Hero"))
 		{
+			isHit = true;
 			StartCoroutine(WaitDestroy(kWaitTime));
 		}
 	}

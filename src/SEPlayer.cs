@@ -129,7 +129,7 @@ public class SEPlayer : MonoBehaviour {
 
 		while(duration > currentTime){
 			
-			currentTime += Time.fixedDeltaTime;
+			currentTime += Time.unscaledDeltaTime;
 			
 			audioSources[(int)channel].volume = Mathf.Clamp01(firstVol * (duration - currentTime) / duration);
 			

@@ -58,7 +58,7 @@ public class VillainFloats : MonoBehaviour
 		this.transform.position += movePosition[0];
 		fixedAddObj.transform.position = this.transform.position;
 
-		this.basePosition = this.transform.position;
+		this.basePosition = this.transform.position - movePosition[0];
 
 		this.myFixedJoint = AddFixedJoint( this.gameObject, addRigidbody2d );
 

@@ -25,6 +25,7 @@ namespace UnityEngine
 		internal static void Reset() { scaledTime = unscaled = fixedTime = 0; timeScale = 1f; fixedDeltaTime = Engine.FrameTime; }
 		internal static void Advance() { unscaled += Engine.FrameTime; scaledTime += Engine.FrameTime * timeScale; }
 		public static float time => Engine.inFixedUpdate ? fixedTime : scaledTime;
+		public static float unscaledDeltaTime => Engine.FrameTime;
 		public static float deltaTime => Engine.inFixedUpdate ? fixedDeltaTime : Engine.FrameTime * timeScale;
 		public static float realtimeSinceStartup => unscaled;
 	}
