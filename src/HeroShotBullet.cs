@@ -1,5 +1,5 @@
 /*
- * When the bullet hits anything not tagged Hero, it waits briefly, spawns an impact effect at its
+ * When the bullet first hits anything not tagged Hero, it waits briefly, spawns an impact effect at its
  * own position and rotation, and then destroys itself.
  */
 using UnityEngine;

@@ -12,6 +12,17 @@ namespace Tests
 		private static AudioSource Channel(SEPlayer.Channel c) => SEPlayer.Instance.transform.GetChild((int)c).GetComponent<AudioSource>();
 		private static void Press(string side) { Run("down Button" + side, "up Button" + side); Frames(1); }
 
+		// While the pause menu is up the part keeps its velocity: nothing pushes it.
+		private static void AssertNoPushWhilePaused(string part, int frames)
+		{
+			var data = System.GetComponent<GameDataSetter>();
+			data.StartPauseMenu();
+			var v = Body(part).velocity;
+			Frames(frames);
+			Assert.Equal(v, Body(part).velocity);
+			data.EndPauseMenu();
+		}
+
 		[Fact]
 		public void LeftButtonJumpsFromTheGroundAndStraightensInTheAir()
 		{
@@ -82,14 +93,9 @@ namespace Tests
 			Assert.Equal(90f, Joint("HeroLeftCus").limits.max);
 			Assert.True(Joint("HeroLeftThigh").useMotor);
 			Assert.True(Body("HeroRightReg").velocity.x > 0 && Body("HeroRightReg").velocity.y < 0);
-			var data = System.GetComponent<GameDataSetter>();
-			data.StartPauseMenu();
-			var v = Body("HeroRightReg").velocity;
-			Frames(5);
-			Assert.Equal(v, Body("HeroRightReg").velocity);
-			data.EndPauseMenu();
+			AssertNoPushWhilePaused("HeroRightReg", 5);
 			Run("up ButtonRight");
-			v = Body("HeroRightReg").velocity;
+			var v = Body("HeroRightReg").velocity;
 			Frames(5);
 			Assert.Equal(v, Body("HeroRightReg").velocity);
 			Assert.Equal(-40f, Joint("HeroLeftThigh").limits.min);
@@ -174,12 +180,7 @@ namespace Tests
 			Assert.True(Find("JetFire").GetComponent<ParticleSystem>().isPlaying);
 			Assert.True(Channel(SEPlayer.Channel.kHeroLoopSound).isPlaying);
 			Assert.True(Body("Jet").velocity.x < 0);
-			var data = System.GetComponent<GameDataSetter>();
-			data.StartPauseMenu();
-			var jet = Body("Jet").velocity;
-			Frames(10);
-			Assert.Equal(jet, Body("Jet").velocity);
-			data.EndPauseMenu();
+			AssertNoPushWhilePaused("Jet", 10);
 			var villain = Villain.GetComponent<VillainController>();
 			float health = villain.GetHealth();
 			Run("stay HeroLaser VillainHead 0");
