@@ -1,4 +1,5 @@
 using UnityEngine;
+using Xunit;
 
 namespace Tests
 {
@@ -32,6 +33,16 @@ namespace Tests
 		{
 			Land();
 			for (int i = 0; i < 20 && !Villain.GetComponent<VillainController>().IsDead(); i++) { Run("stay HeroRightReg " + Villain.name + " 5"); Frames(20); }
+		}
+		/// <summary>While the pause menu is up the part keeps its velocity: nothing pushes it.</summary>
+		protected static void AssertNoPushWhilePaused(string part, int frames)
+		{
+			var data = System.GetComponent<GameDataSetter>();
+			data.StartPauseMenu();
+			var v = Find(part).GetComponent<Rigidbody2D>().velocity;
+			Frames(frames);
+			Assert.Equal(v, Find(part).GetComponent<Rigidbody2D>().velocity);
+			data.EndPauseMenu();
 		}
 		protected static bool Shown(string name) => Find(name) != null;
 		/// <summary>The sound effect player's audio source of a channel.</summary>

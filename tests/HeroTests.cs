@@ -12,17 +12,6 @@ namespace Tests
 		private static AudioSource Channel(SEPlayer.Channel c) => SEPlayer.Instance.transform.GetChild((int)c).GetComponent<AudioSource>();
 		private static void Press(string side) { Run("down Button" + side, "up Button" + side); Frames(1); }
 
-		// While the pause menu is up the part keeps its velocity: nothing pushes it.
-		private static void AssertNoPushWhilePaused(string part, int frames)
-		{
-			var data = System.GetComponent<GameDataSetter>();
-			data.StartPauseMenu();
-			var v = Body(part).velocity;
-			Frames(frames);
-			Assert.Equal(v, Body(part).velocity);
-			data.EndPauseMenu();
-		}
-
 		[Fact]
 		public void LeftButtonJumpsFromTheGroundAndStraightensInTheAir()
 		{
@@ -266,6 +255,7 @@ namespace Tests
 			var body = Body("HeroRightUpperarm");
 			Frames(10);
 			Assert.True(body.velocity.x > 0);
+			AssertNoPushWhilePaused("HeroRightUpperarm", 10);
 			System.RunSuicide();
 			Frames(1);
 			var v = body.velocity;

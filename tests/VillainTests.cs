@@ -156,6 +156,7 @@ namespace Tests
 			Assert.True(Body("VillainLauncher").velocity.magnitude > 0);
 			var pull = (Vector2)(target + new Vector3(0, 3) - Find("VillainDrone").transform.position);
 			Assert.True(Vector2.Dot(Body("VillainDrone").velocity, pull) > 0);
+			AssertNoPushWhilePaused("VillainDrone", 5);
 			Frames(5);
 			Assert.Null(Find("LockOnMark(Clone)"));
 			Until(() => Find("MissileExplosion(Clone)") != null, 160);
@@ -200,10 +201,7 @@ namespace Tests
 			StartBattle(villain: 4, stage: 1);
 			var harpoon = Body("VillainHarpoon");
 			harpoon.transform.position += Vector3.right;
-			System.GetComponent<GameDataSetter>().StartPauseMenu();
-			Frames(10);
-			Assert.Equal(Vector2.zero, harpoon.velocity);
-			System.GetComponent<GameDataSetter>().EndPauseMenu();
+			AssertNoPushWhilePaused("VillainHarpoon", 10);
 			Frames(150);
 			Assert.True(harpoon.velocity.x < 0);
 			harpoon.transform.position -= Vector3.right;
