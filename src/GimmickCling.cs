@@ -7,7 +7,7 @@ public class GimmickCling : MonoBehaviour
 
 	private HingeJoint2D AddHingeJoint(GameObject target)
 	{
-		var newJoint = gameObject.AddComponent<HingeJoint2D>() as HingeJoint2D;
+		var newJoint = gameObject.AddComponent<HingeJoint2D>();
 		newJoint.useLimits = true;
 		var angleLimits = new JointAngleLimits2D();
 		newJoint.connectedBody = target.GetComponent<Rigidbody2D>();

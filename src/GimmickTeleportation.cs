@@ -12,7 +12,7 @@ public class GimmickTeleportation : MonoBehaviour
 			var newPosition = new Vector3 (exitPoint.transform.position.x + offset.x, exitPoint.transform.position.y + offset.y, exitPoint.transform.position.z);
 			collision.collider.transform.root.position = newPosition;
 
-			HeroController hCtrl = collision.collider.gameObject.transform.root.gameObject.GetComponent<HeroController>() as HeroController;
+			HeroController hCtrl = collision.collider.gameObject.transform.root.gameObject.GetComponent<HeroController>();
 			hCtrl.DisconnectGround();
 		}
 	}

@@ -6,7 +6,7 @@ public class HeroDeadCheck : MonoBehaviour
 
 	private void Start()
 	{
-		gameSystem = GameObject.Find("GameSystem").GetComponent<GameSystem>() as GameSystem;
+		gameSystem = GameObject.Find("GameSystem").GetComponent<GameSystem>();
     }
 	
 	private void OnCollisionEnter2D(Collision2D collision)

@@ -15,7 +15,7 @@ public class HeroGroundCheck : MonoBehaviour
 				}
 			}
 			
-			HeroController hCtrl = collision.collider.gameObject.transform.root.gameObject.GetComponent<HeroController>() as HeroController;
+			HeroController hCtrl = collision.collider.gameObject.transform.root.gameObject.GetComponent<HeroController>();
 			if(hCtrl)
 			{
 				if(isEnableConnect)

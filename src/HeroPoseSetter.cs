@@ -12,7 +12,7 @@ public class HeroPoseSetter : MonoBehaviour {
 	private List<Transform> heroPoseTransforms = new List<Transform>();
 
 	private HingeJoint2D AddHingeJoint(GameObject substance, GameObject pose){
-		var newJoint = substance.AddComponent<HingeJoint2D>() as HingeJoint2D;
+		var newJoint = substance.AddComponent<HingeJoint2D>();
 		newJoint.useLimits = true;
 		var angleLimits = new JointAngleLimits2D();
 		angleLimits.min = 0;

@@ -20,48 +20,48 @@ public class SEPlayer : MonoBehaviour {
 	//AudioClipリソース関連
 	[System.Serializable]
 	public enum Key {
-		kNone = (int)0,
-		kSystemButton = (int)1,
-		kSystemButton2 = (int)2,
-		kUICardShow = (int)3,
-		kWindNoise = (int)4,
+		kNone = 0,
+		kSystemButton = 1,
+		kSystemButton2 = 2,
+		kUICardShow = 3,
+		kWindNoise = 4,
 
-		kHeroDead = (int)5,
-		kHeroDead2 = (int)6,
-		kHeroDirectAttack = (int)7,
-		kExplosion = (int)8,
-		kJet = (int)9,
-		kGunShot = (int)10,
-		kLauncher = (int)11,
-		kLaser1 = (int)12,
-		kLaser2 = (int)13,
-		kLaser3 = (int)14,
-		kGroan = (int)15,
-		kChainsaw = (int)16,
-		kHoist = (int)17,
-		kHeroWin = (int)18,
-		kAddCoin = (int)19,
+		kHeroDead = 5,
+		kHeroDead2 = 6,
+		kHeroDirectAttack = 7,
+		kExplosion = 8,
+		kJet = 9,
+		kGunShot = 10,
+		kLauncher = 11,
+		kLaser1 = 12,
+		kLaser2 = 13,
+		kLaser3 = 14,
+		kGroan = 15,
+		kChainsaw = 16,
+		kHoist = 17,
+		kHeroWin = 18,
+		kAddCoin = 19,
 
-		kBombThrow = (int)20,
+		kBombThrow = 20,
 
-		kVillain01Voice = (int)21,
+		kVillain01Voice = 21,
 
-		kVillain03Arm = (int)22,
+		kVillain03Arm = 22,
 
-		kVillain05Arm = (int)23,
+		kVillain05Arm = 23,
 
-		kGimmickCar      = (int)24,
-		kGimmickDrum     = (int)25,
-		kGimmickTire     = (int)26,
-		kGimmickIronBall = (int)27,
+		kGimmickCar      = 24,
+		kGimmickDrum     = 25,
+		kGimmickTire     = 26,
+		kGimmickIronBall = 27,
 
-		kHero07Swing			= (int)28,
-		kHero08Swing			= (int)29,
-		kHero09Swing			= (int)30,
+		kHero07Swing			= 28,
+		kHero08Swing			= 29,
+		kHero09Swing			= 30,
 
-		kHero10Voice			= (int)31,
+		kHero10Voice			= 31,
 
-		kNum			=	(int)32
+		kNum			=	32
 	}
 
 	private readonly string[] SoundFileName = {
