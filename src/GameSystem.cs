@@ -978,10 +978,10 @@ public class GameSystem : MonoBehaviour {
     {
         Collider2D rightRegCollider = heroController.heroRightReg.GetComponent<Collider2D>();
         Collider2D leftRegCollider = heroController.heroLeftReg.GetComponent<Collider2D>();
-        foreach (Collider2D wallCollider in groundList)
+        foreach (Collider2D groundCollider in groundList)
         {
-            if (rightRegCollider.IsTouching(wallCollider) ||
-                leftRegCollider.IsTouching(wallCollider))
+            if (rightRegCollider.IsTouching(groundCollider) ||
+                leftRegCollider.IsTouching(groundCollider))
             {
                 return true;
             }

@@ -25,26 +25,26 @@ public class GameUtil : MonoBehaviour
 	
 	public static void AnalyticsSendUnLockCount(int difficulty, int villainIdx)
 	{
-		var pram = AnalyticsDifficultyNames[difficulty]+"_"+AnalyticsVillainNames[villainIdx];
-		GoogleAnalyticsTracker.SendEvent("UnLockCount", "UnLockCount", pram, 1L);
+		var param = AnalyticsDifficultyNames[difficulty]+"_"+AnalyticsVillainNames[villainIdx];
+		GoogleAnalyticsTracker.SendEvent("UnLockCount", "UnLockCount", param, 1L);
 	}
 	
 	public static void AnalyticsSendHeroWinCount(int heroIdx, int difficulty, int villainIdx, int stageIdx)
 	{
-		var name1 = AnalyticsHeroNames[heroIdx];
-		var name2 = (stageIdx+1).ToString("00");
+		var heroName = AnalyticsHeroNames[heroIdx];
+		var stageNumber = (stageIdx+1).ToString("00");
 
-		var pram = AnalyticsDifficultyNames[difficulty]+"_"+AnalyticsVillainNames[villainIdx]+"_"+name2;
-		GoogleAnalyticsTracker.SendEvent("HeroWinCount", name1, pram, 1L);
+		var param = AnalyticsDifficultyNames[difficulty]+"_"+AnalyticsVillainNames[villainIdx]+"_"+stageNumber;
+		GoogleAnalyticsTracker.SendEvent("HeroWinCount", heroName, param, 1L);
 	}
 	
 	public static void AnalyticsSendHeroLoseCount(int heroIdx, int difficulty, int villainIdx, int stageIdx)
 	{
-		var name1 = AnalyticsHeroNames[heroIdx];
-		var name2 = (stageIdx+1).ToString("00");
+		var heroName = AnalyticsHeroNames[heroIdx];
+		var stageNumber = (stageIdx+1).ToString("00");
 		
-		var pram = AnalyticsDifficultyNames[difficulty]+"_"+AnalyticsVillainNames[villainIdx]+"_"+name2;
-		GoogleAnalyticsTracker.SendEvent("HeroLoseCount", name1, pram, 1L);
+		var param = AnalyticsDifficultyNames[difficulty]+"_"+AnalyticsVillainNames[villainIdx]+"_"+stageNumber;
+		GoogleAnalyticsTracker.SendEvent("HeroLoseCount", heroName, param, 1L);
 	}
 	
 	private static float GetForwardDiffPoint(Vector2 forward)
@@ -61,20 +61,20 @@ public class GameUtil : MonoBehaviour
 	{
 		var diff = GetForwardDiffPoint(forward);
 
-		var dirRad = target - t.position;
-		var dir = Mathf.Atan2(dirRad.y, dirRad.x) * Mathf.Rad2Deg;
+		var dirVector = target - t.position;
+		var dir = Mathf.Atan2(dirVector.y, dirVector.x) * Mathf.Rad2Deg;
 		t.rotation = Quaternion.AngleAxis(dir-diff, Vector3.forward);
 	}
 	
 	public static string SecToTimeString(double sec)
 	{
 		var s = sec;
-		var m0 = (int)s%60;
+		var seconds = (int)s%60;
 		s /= 60;
-		var m1 = (int)s%60;
+		var minutes = (int)s%60;
 		s /= 60;
 		var h = (int)s;
-		return string.Empty+h.ToString("00")+":"+m1.ToString("00");
+		return string.Empty+h.ToString("00")+":"+minutes.ToString("00");
 	}
 	
 	public static void DisableAutoConfigureConnectedAnchor(Transform t)

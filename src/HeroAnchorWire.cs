@@ -36,12 +36,12 @@ public class HeroAnchorWire : HeroControlUnit {
 		lineRenderer.SetVertexCount(0);
 	}
 	SpringJoint2D AddSpringJoint(GameObject obj, Vector3 pos){
-		SpringJoint2D src = obj.AddComponent<SpringJoint2D>();
-		src.anchor = Vector2.zero;
-		src.connectedAnchor = pos;
-		src.dampingRatio = 0.5f;
-		src.distance = 0.05f;
+		SpringJoint2D joint = obj.AddComponent<SpringJoint2D>();
+		joint.anchor = Vector2.zero;
+		joint.connectedAnchor = pos;
+		joint.dampingRatio = 0.5f;
+		joint.distance = 0.05f;
 		anchorPos = pos;
-		return src;
+		return joint;
 	}
 }

@@ -11,14 +11,14 @@ public class HeroPoseSetter : MonoBehaviour {
 	private List<Transform> heroTransforms = new List<Transform>();
 	private List<Transform> heroPoseTransforms = new List<Transform>();
 
-	private HingeJoint2D AddHingeJoint(GameObject substance, GameObject pose){
-		var newJoint = substance.AddComponent<HingeJoint2D>();
+	private HingeJoint2D AddHingeJoint(GameObject pose, GameObject substance){
+		var newJoint = pose.AddComponent<HingeJoint2D>();
 		newJoint.useLimits = true;
 		var angleLimits = new JointAngleLimits2D();
 		angleLimits.min = 0;
 		angleLimits.max = 0;
 		newJoint.limits = angleLimits;
-		newJoint.connectedBody = pose.GetComponent<Rigidbody2D>();
+		newJoint.connectedBody = substance.GetComponent<Rigidbody2D>();
 		newJoint.autoConfigureConnectedAnchor = true;
 		newJoint.connectedAnchor = new Vector2(0.0f, 0.0f);
 		return newJoint;

@@ -16,8 +16,8 @@ public class MoveCenterPosition : MonoBehaviour
 	public float distance = 0.0f;
 
 	private Camera cameraComponent;
-	private Vector3 v;
-	private Vector3 tmpVector;
+	private Vector3 targetPosition;
+	private Vector3 nextPosition;
 
 	public void RemoveTarget2()
 	{
@@ -46,37 +46,37 @@ public class MoveCenterPosition : MonoBehaviour
 	{
 		var maxCameraPos = cameraPosMax;
 		var minCameraPos = cameraPosMin;
-		var diff = 1.33333333333333f;
+		var aspectRatio = 1.33333333333333f;
 		
 		if(target2 == null)
 		{
-			v = target1.transform.position;
+			targetPosition = target1.transform.position;
 			distance = singleTargetDistance;
 		}
 		else
 		{
 			
-			v = target2.transform.position - target1.transform.position;
-			distance = v.magnitude;
+			targetPosition = target2.transform.position - target1.transform.position;
+			distance = targetPosition.magnitude;
 
-			v.y = 0;
-			v *= 0.5f;
-			v += target1.transform.position;
+			targetPosition.y = 0;
+			targetPosition *= 0.5f;
+			targetPosition += target1.transform.position;
 			
 		}
 		
-		v.x = Mathf.Clamp(v.x, minCameraPos.x + cameraComponent.orthographicSize*diff, maxCameraPos.x - cameraComponent.orthographicSize*diff);
-		v.y = Mathf.Clamp(v.y, minCameraPos.y + cameraComponent.orthographicSize, maxCameraPos.y - cameraComponent.orthographicSize);
+		targetPosition.x = Mathf.Clamp(targetPosition.x, minCameraPos.x + cameraComponent.orthographicSize*aspectRatio, maxCameraPos.x - cameraComponent.orthographicSize*aspectRatio);
+		targetPosition.y = Mathf.Clamp(targetPosition.y, minCameraPos.y + cameraComponent.orthographicSize, maxCameraPos.y - cameraComponent.orthographicSize);
 		
-		tmpVector.x = Mathf.Lerp(transform.position.x, v.x, lerpRate);
-		tmpVector.y = Mathf.Lerp(transform.position.y, v.y, lerpRate);
-		tmpVector.z = Mathf.Lerp(transform.position.z, v.z, lerpRate);
+		nextPosition.x = Mathf.Lerp(transform.position.x, targetPosition.x, lerpRate);
+		nextPosition.y = Mathf.Lerp(transform.position.y, targetPosition.y, lerpRate);
+		nextPosition.z = Mathf.Lerp(transform.position.z, targetPosition.z, lerpRate);
 		
-		if(Vector3.Distance(v, tmpVector) < 0.1f)
+		if(Vector3.Distance(targetPosition, nextPosition) < 0.1f)
 		{
-			tmpVector = v;
+			nextPosition = targetPosition;
 		}
 		
-		transform.position = tmpVector;
+		transform.position = nextPosition;
 	}
 }

@@ -29,8 +29,8 @@ public class SceneChanger : MonoBehaviour {
 		SceneManager.UnloadScene(sceneName);
 
 		// 全ボタンのEnableをtrueへ
-		var scenec = SceneManager.sceneCount;
-		for(int i=0;i<scenec;i++){
+		var sceneCount = SceneManager.sceneCount;
+		for(int i=0;i<sceneCount;i++){
 			var scene = SceneManager.GetSceneAt(i);
 			var rootObjects = scene.GetRootGameObjects();
 			foreach(var obj in rootObjects){

@@ -65,12 +65,12 @@ public class StageFactory : MonoBehaviour {
 	}
 	Vector2 GetVillainPosition(GameObject stage)
 	{
-		GameObject heroPlacementPosition = stage.transform.FindChild("VillainPlacementPosition").gameObject;
-		GameObject minPos = heroPlacementPosition.transform.FindChild("VillainPlacementPositionMin").gameObject;
-		GameObject maxPos = heroPlacementPosition.transform.FindChild("VillainPlacementPositionMax").gameObject;
+		GameObject villainPlacementPosition = stage.transform.FindChild("VillainPlacementPosition").gameObject;
+		GameObject minPos = villainPlacementPosition.transform.FindChild("VillainPlacementPositionMin").gameObject;
+		GameObject maxPos = villainPlacementPosition.transform.FindChild("VillainPlacementPositionMax").gameObject;
 		Vector2 villainPos = new Vector2(Random.Range(minPos.transform.position.x,maxPos.transform.position.x),Random.Range(minPos.transform.position.y,maxPos.transform.position.y));
 		Vector2 pos = GetGroundPosY(villainPos);
-		GameObject.Destroy(heroPlacementPosition);
+		GameObject.Destroy(villainPlacementPosition);
 		return pos; 
 	}
 	void SetHeroPose(GameObject hero, Vector2 heroPos)

@@ -49,8 +49,8 @@ public class TestSaveLoad : MonoBehaviour
 	{
 		// The string is reversed one char at a time, so a surrogate pair would end up with its
 		// halves in swapped order.
-		char[] array = str.ToCharArray();
-		System.Array.Reverse(array);
-		return new string(array);
+		char[] chars = str.ToCharArray();
+		System.Array.Reverse(chars);
+		return new string(chars);
 	}
 }
