@@ -93,8 +93,7 @@ public class CharacterSelectScrollViewManager : MonoBehaviour
 		int num = GetCharacterSelectNodeNum();
 		for (int i = 0; i < num; i++)
 		{
-			int idx = i;
-			GameObject prefab = GetCharacterSelectNodePrefab(idx);
+			GameObject prefab = GetCharacterSelectNodePrefab(i);
 			GameObject obj = Instantiate(prefab);
 			//ゲームオブジェクトの親を移動とスケールを保持したまま変更
 			obj.transform.SetParent(transform);

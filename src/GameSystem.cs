@@ -939,7 +939,7 @@ public class GameSystem : MonoBehaviour {
             {
                 buttonRoot.FindChild("ButtonTryAgain").gameObject.SetActive(true);
                 buttonRoot.FindChild("ButtonRestart").gameObject.SetActive(false);
-                isTryAgainUI = true;;
+                isTryAgainUI = true;
             }
         }
         else

@@ -44,8 +44,7 @@ public class MainBGMLoopController : MonoBehaviour {
 		if(currentBgmDefine != null && currentBgmSource != null){
 			if(currentBgmSource.isPlaying){
 				if(currentBgmSource.time >= currentBgmDefine.loopEndTime){
-					var substanceTime = 0f;
-					currentBgmSource.time = currentBgmDefine.loopPointTime+substanceTime;
+					currentBgmSource.time = currentBgmDefine.loopPointTime;
 				}
 			}
 		}

@@ -51,8 +51,7 @@ public class VillainGrowRose : MonoBehaviour
 			targetPoint += new Vector3(this.simultaneousGrowShiftX * index - this.simultaneousGrowShiftX * this.simultaneousGrowNum * 0.5f, 0f, 0f);
 		}
 
-		Vector2 groundPosY = this.GetGroundPosY(targetPoint);
-		targetPoint = groundPosY;
+		targetPoint = this.GetGroundPosY(targetPoint);
 
 		GameObject spawnRose = Instantiate(rose) as GameObject;
 		spawnRose.transform.position += targetPoint;
