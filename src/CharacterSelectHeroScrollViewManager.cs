@@ -89,7 +89,7 @@ public class CharacterSelectHeroScrollViewManager : CharacterSelectScrollViewMan
 
 	protected override int GetCharacterSelectNodeNum()
 	{
-		return 5;
+		return GameData.kHeroValidNum;
 	}
 
 	protected override GameObject GetCharacterSelectNodePrefab(int idx)
@@ -140,7 +140,7 @@ public class CharacterSelectHeroScrollViewManager : CharacterSelectScrollViewMan
 
 	void Awake()
 	{
-		scrollSnapSelector.horizontalPages = 5;
+		scrollSnapSelector.horizontalPages = GameData.kHeroValidNum;
 	}
 
 	void Update()

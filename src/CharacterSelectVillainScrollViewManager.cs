@@ -43,15 +43,15 @@ public class CharacterSelectVillainScrollViewManager : CharacterSelectScrollView
 
 	public override bool IsEnableSelect()
 	{
-		int difficulty = index / 5;
-		int villain = index % 5;
+		int difficulty = index / GameData.kVillainValidNum;
+		int villain = index % GameData.kVillainValidNum;
 		return GameData.Instance.GetVillainUnLock(difficulty, villain);
 	}
 
 	public override bool IsEnableReset()
 	{
-		int difficulty = index / 5;
-		int villain = index % 5;
+		int difficulty = index / GameData.kVillainValidNum;
+		int villain = index % GameData.kVillainValidNum;
 
 		return (GameData.Instance.villainIdx != villain ||
 				GameData.Instance.difficultyIdx != difficulty);
@@ -59,8 +59,8 @@ public class CharacterSelectVillainScrollViewManager : CharacterSelectScrollView
 
 	public override void Replace()
 	{
-		int difficulty = index / 5;
-		int villain = index % 5;
+		int difficulty = index / GameData.kVillainValidNum;
+		int villain = index % GameData.kVillainValidNum;
 		if (GameData.Instance.villainIdx == villain &&
 			GameData.Instance.difficultyIdx == difficulty)
 		{
@@ -84,18 +84,18 @@ public class CharacterSelectVillainScrollViewManager : CharacterSelectScrollView
 
 	protected override GameObject GetCharacterSelectNodePrefab(int idx)
 	{
-        int converted_idx = (idx % 5);
+        int converted_idx = (idx % GameData.kVillainValidNum);
         return (GameObject)Resources.Load("LimpHero/Prefabs/GameSystem/CharacterSelectVillain/" + characterSelectNodeName[GameData.Instance.GetVillainIndex(converted_idx)]);
     }
 
 	protected override int ConvNameIdx(int idx)
 	{
-		return (idx % 5);
+		return (idx % GameData.kVillainValidNum);
 	}
 
 	protected override int GetStartIndex()
 	{
-		return GameData.Instance.villainIdx + (GameData.Instance.difficultyIdx * 5);
+		return GameData.Instance.villainIdx + (GameData.Instance.difficultyIdx * GameData.kVillainValidNum);
 	}
 
 	protected override void SetupSnapSelector(bool force)
@@ -115,7 +115,7 @@ public class CharacterSelectVillainScrollViewManager : CharacterSelectScrollView
 	protected override void SetIndex(int idx)
 	{
 		base.SetIndex(idx);
-		int diff = idx / 5;
+		int diff = idx / GameData.kVillainValidNum;
 
 		int i = 0;
 		foreach (Transform child in difficulty.transform)

@@ -605,11 +605,11 @@ public class GameSystem : MonoBehaviour {
                     // ネキャラ選択
                 int nextVillainIdx = GameData.Instance.villainIdx + 1;
                 int nextdifficultyIdx = GameData.Instance.difficultyIdx;
-                if (GameData.Instance.GetVillainUnLock(nextdifficultyIdx, nextVillainIdx) == false || nextVillainIdx >= 5) {
+                if (GameData.Instance.GetVillainUnLock(nextdifficultyIdx, nextVillainIdx) == false || nextVillainIdx >= GameData.kVillainValidNum) {
                     ++nextdifficultyIdx;
                     nextVillainIdx = 0;
                 }
-                if (GameData.Instance.GetVillainUnLock(nextdifficultyIdx, nextVillainIdx) == false || nextdifficultyIdx >= 3) {
+                if (GameData.Instance.GetVillainUnLock(nextdifficultyIdx, nextVillainIdx) == false || nextdifficultyIdx >= GameData.kDifficultyNum) {
                     nextdifficultyIdx = 0;
                     nextVillainIdx = 0;
                 }
@@ -1010,18 +1010,18 @@ public class GameSystem : MonoBehaviour {
     public void NextStage()
     {
         GameData.Instance.stageIdx = GameData.Instance.stageIdx + 1;
-        if (GameData.Instance.stageIdx >= 5)
+        if (GameData.Instance.stageIdx >= GameData.kStageMax)
         {
             GameData.Instance.stageIdx = 0;
             GameData.Instance.villainIdx = GameData.Instance.villainIdx + 1;
             if (GameData.Instance.GetVillainUnLock(GameData.Instance.difficultyIdx, GameData.Instance.villainIdx) == false 
-                || GameData.Instance.villainIdx >= 5)
+                || GameData.Instance.villainIdx >= GameData.kVillainValidNum)
             {
                 GameData.Instance.difficultyIdx = GameData.Instance.difficultyIdx + 1;
                 GameData.Instance.villainIdx = 0;
             }
             if (GameData.Instance.GetVillainUnLock(GameData.Instance.difficultyIdx, GameData.Instance.villainIdx) == false ||
-                GameData.Instance.difficultyIdx >= 3)
+                GameData.Instance.difficultyIdx >= GameData.kDifficultyNum)
             {
                 GameData.Instance.difficultyIdx = 0;
                 GameData.Instance.villainIdx = 0;
@@ -1049,7 +1049,7 @@ public class GameSystem : MonoBehaviour {
             return false;
         }
         
-        if ((GameData.Instance.stageIdx+1) >= 5)
+        if ((GameData.Instance.stageIdx+1) >= GameData.kStageMax)
         {
             StartGameCoroutine(kGameState.kGameStateVictory);
         }

@@ -38,7 +38,7 @@ public class RecordsSceneValueSetter : MonoBehaviour
     public void Next()
     {
         selectHeroIdx += 1;
-        if (selectHeroIdx >= 5) {
+        if (selectHeroIdx >= GameData.kHeroValidNum) {
             selectHeroIdx = 0;
         }
         SetHeroIcon(selectHeroIdx);
@@ -104,7 +104,7 @@ public class RecordsSceneValueSetter : MonoBehaviour
     // 各難易度の項目をスクロール要素に追加
     private void AddScrollContentItem()
     {
-        for (int villainIdx = 0; villainIdx < 5; ++villainIdx)
+        for (int villainIdx = 0; villainIdx < GameData.kVillainValidNum; ++villainIdx)
         {
             GameObject scrollItem = (GameObject)GameObject.Instantiate(scrollContentItem);
             scrollItem.transform.SetParent(scrollContent.transform);
@@ -137,27 +137,27 @@ public class RecordsSceneValueSetter : MonoBehaviour
     // スクロール要素内の項目を更新
     private void UpdateScrollContentItem()
     {
-        for (int villainIdx = 0; villainIdx < 5; ++villainIdx)
+        for (int villainIdx = 0; villainIdx < GameData.kVillainValidNum; ++villainIdx)
         {
             GameObject item = scrollContent.transform.GetChild(villainIdx).gameObject;
 
             // EASY
             GameObject easyFrame = item.transform.FindChild("EasyFrame").gameObject;
-            for (int roundIdx = 0; roundIdx < 5; ++roundIdx)
+            for (int roundIdx = 0; roundIdx < GameData.kStageMax; ++roundIdx)
             {
                 SetScrollContentItemFrameActive(easyFrame.transform.GetChild(roundIdx), GameData.Instance.GetVillainDestroyed(this.selectHeroIdx, 0, villainIdx, roundIdx));
             }
 
             // NORMAL
             GameObject normalFrame = item.transform.FindChild("NormalFrame").gameObject;
-            for (int roundIdx = 0; roundIdx < 5; ++roundIdx)
+            for (int roundIdx = 0; roundIdx < GameData.kStageMax; ++roundIdx)
             {
                 SetScrollContentItemFrameActive(normalFrame.transform.GetChild(roundIdx), GameData.Instance.GetVillainDestroyed(this.selectHeroIdx, 1, villainIdx, roundIdx));
             }
 
             // HARD
             GameObject hardFrame = item.transform.FindChild("HardFrame").gameObject;
-            for (int roundIdx = 0; roundIdx < 5; ++roundIdx)
+            for (int roundIdx = 0; roundIdx < GameData.kStageMax; ++roundIdx)
             {
                 SetScrollContentItemFrameActive(hardFrame.transform.GetChild(roundIdx), GameData.Instance.GetVillainDestroyed(this.selectHeroIdx, 2, villainIdx, roundIdx));
             }
