@@ -49,8 +49,8 @@ public class HeroUpperarmController : HeroControlUnit
 	{
 		foreach (GameObject arm in arms)
 		{
-			// Reaching the wind-up end starts the wind-up motor again, which keeps the arm held
-			// there until the next swing.
+			// By default this catches the swing's end (a forward motor at its upper limit) and winds
+			// the arm back up; with kReverse it catches the wind-up end and keeps the arm held there.
 			if (GameUtil.CheckHingeAngle(arm, kCheckAngleMargin) == (kReverse ? -1 : 1))
 			{
 				GameUtil.UseHingeMotor(arm, kWindUpMotorSpeed, kWindUpMaxMotorTorque, true);

@@ -3,7 +3,7 @@
  * last 1.5 seconds of that wait, then calls StartLaser. StartLaser turns on the beam object, its
  * collider, its particles and a sound picked by seType, and StopLaser undoes this after the
  * duration. isLaserRequest allows only one cycle at a time, isLaser records whether the beam is
- * on, and isDisable blocks new starts. While the beam is on, Update pushes the launching pad's
+ * on, and isDisable blocks new starts. While the beam is on, FixedUpdate pushes the launching pad's
  * rigidbody away from laserLaunchDir as recoil.
  */
 using UnityEngine;
@@ -169,7 +169,7 @@ public class VillainLaserLauncher : MonoBehaviour
         yield return new WaitForSeconds( duration );
 
         // isLaserRequest is cleared in the same step as the beam stops, so in auto mode the next
-        // cycle begins on the following Update.
+        // cycle begins on the following physics step.
         StopLaser();
 
         isLaserRequest = false;

@@ -75,7 +75,7 @@ public class VillainMissileShooter : MonoBehaviour
         {
             Vector3 force = missileLaunchDir.transform.position - missileLaunchingPadRigidbody.transform.position;
             force.Normalize();
-            // A single impulse per shot, unlike the laser's per-frame force; the unit direction is
+            // A single impulse per shot, unlike the laser's force per physics step; the unit direction is
             // scaled by kMissileReactionForce (default 100).
             missileLaunchingPadRigidbody.AddForce( new Vector2( -force.x * kMissileReactionForce, -force.y * kMissileReactionForce ), ForceMode2D.Impulse );
         }

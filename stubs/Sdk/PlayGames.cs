@@ -3,8 +3,7 @@
 // games live in memory by file name (open, commit, read, delete), across scene loads, until
 // PlayGamesPlatform.Reset() or an engine reset; an open, commit or read made offline answers NetworkError.
 // It also declares, empty, the plugin types that the plugin files in src/GooglePlayGames and src/Com
-// name but nothing calls. DataSource is declared in src/, which this assembly cannot see, so the
-// open call takes it as an Enum.
+// name but nothing calls.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -65,7 +64,7 @@ namespace GooglePlayGames
 			public override string ToString() { return Filename; }
 		}
 
-		public void OpenWithAutomaticConflictResolution(string filename, Enum source,
+		public void OpenWithAutomaticConflictResolution(string filename, DataSource source,
 			ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
 		{
 			SavedFile file;
@@ -154,7 +153,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
 	public interface ISavedGameClient
 	{
-		void OpenWithAutomaticConflictResolution(string filename, Enum source,
+		void OpenWithAutomaticConflictResolution(string filename, DataSource source,
 			ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
 		void ShowSelectSavedGameUI(string uiTitle, uint maxDisplayedSavedGames, bool showCreateSaveUI,
 			bool showDeleteSaveUI, Action<SelectUIStatus, ISavedGameMetadata> callback);

@@ -6,7 +6,7 @@ namespace GooglePlayGames.BasicApi.Quests
     public enum MilestoneState
     {
         /// <summary>
-        /// Invalid case.
+        /// The not started.
         /// </summary>
         NotStarted = 1,
 
