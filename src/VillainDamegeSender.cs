@@ -8,7 +8,7 @@ public class VillainDamegeSender : MonoBehaviour
 
     void Start()
     {
-        this.villainController = base.gameObject.transform.root.gameObject.GetComponent<VillainController>();
+        this.villainController = gameObject.transform.root.gameObject.GetComponent<VillainController>();
     }
 
     void OnTriggerStay2D(Collider2D collider)
