@@ -63,8 +63,8 @@ public class HeroKick : HeroControlUnit
             Vector3 kickForceNormalize = kKickDir;
             kickForceNormalize.z = 0;
             kickForceNormalize.Normalize();
-            Vector2 kickForce2 = kickForceNormalize * kKickForce;
-            heroRightReg.GetComponent<Rigidbody2D>().AddForce(kickForce2);
+            Vector2 kickForce = kickForceNormalize * kKickForce;
+            heroRightReg.GetComponent<Rigidbody2D>().AddForce(kickForce);
         }
     }
 }

@@ -90,7 +90,7 @@ public class VillainGrowRose : MonoBehaviour
 
 	}
 
-	IEnumerator WaitGrowRose2()
+	IEnumerator RepeatGrowRose()
 	{
 		var wait = new WaitForSeconds(kWaitTime);
 
@@ -103,6 +103,6 @@ public class VillainGrowRose : MonoBehaviour
 
 	void Start()
 	{
-		StartCoroutine(WaitGrowRose2());
+		StartCoroutine(RepeatGrowRose());
 	}
 }
